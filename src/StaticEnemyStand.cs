@@ -1,0 +1,375 @@
+/*
+ * Runs a standing enemy that shoots the player when it has sight, aim and range, and reloads when
+ * the gun is empty. A missing player is tolerated: Update looks for the object tagged "Player"
+ * every frame, and until one appears it skips all other logic, including the death countdown, and
+ * damage is ignored. The sight test also requires the target to be closer than sightDist and
+ * ignores one physics layer; DecreaseVision and IncreasingVision shrink and restore that distance.
+ * AttackMelee is a coroutine that strikes after a delay and blocks shooting while it runs. Damage
+ * that reaches zero health calls Die and decrements the g5 counter.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class StaticEnemyStand : MonoBehaviour
+{
+	public enum Action
+	{
+		idle,
+		patrolling,
+		searchPosition,
+		searching,
+		returning,
+		chasing,
+		waiting,
+		attacking
+	}
+    public AudioClip slashMelee;
+    public AudioClip hitMelee;
+    public AudioClip shoot;
+    public AudioClip reload;
+	public GameObject StartPoint;
+	private Transform target;
+	private List<GameObject> possibleTargets = new List<GameObject>();
+	public string[] tags;
+	public float attackRange = 40f;
+    /// <summary>
+    /// A melee hit lands only if the player is within this distance once the swing delay has
+    /// passed.
+    /// </summary>
+    private float meleeRange = 2.5f;
+    public float meleeDamage = 50f;
+	public float sightDist = 50f;
+	public float fov = 60f;
+	public float maxHealth = 100f;
+	public float health = 100f;
+	private float deadTime = 10f;
+    /// <summary>
+    /// Keeps the normal sightDist while DecreaseVision has shrunk it.
+    /// </summary>
+    private float tempSightDist;
+	private bool dead;
+    private float offset = 0.7f;
+	public StaticEnemyStand.Action actionState;
+	private AiLocomotion locomotion;
+	private Animation anim;
+	private SpringfieldEnemy springfield;
+    private bool isReload;
+    /// <summary>
+    /// True while AttackMelee runs; Update does not shoot in the meantime.
+    /// </summary>
+    private bool meleeAttack;
+    private bool inSigth;
+    public Game_Control_5 g5;
+
+	private void Awake()
+	{
+        this.locomotion = base.GetComponent<AiLocomotion>();
+        this.springfield = base.GetComponentInChildren<SpringfieldEnemy>();
+        this.anim = base.GetComponentInChildren<Animation>();
+        GameObject target = GameObject.FindWithTag("Player");
+        // A missing player leaves target null, and Update retries the lookup each frame.
+        if ((bool)target)
+            {
+                this.target = target.transform;
+            }
+	}
+    private void Start()
+    {
+        this.actionState = StaticEnemyStand.Action.idle;
+    }
+	private void Update()
+	{
+        if (this.target != null)
+        {
+		// The death countdown sits inside the player check, so a dead enemy is removed only while
+		// a player exists.
+		if (this.dead)
+		{
+			if (base.audio.isPlaying)
+			{
+				base.audio.Stop();
+			}
+			this.deadTime -= Time.deltaTime;
+			if (this.deadTime < 0f)
+			{
+				UnityEngine.Object.Destroy(base.gameObject);
+			}
+			return;
+		}
+		if (this.target)
+		{
+			this.inSigth = this.InSight(this.target);
+			this.locomotion.RotateToPoint(this.target.position);
+		}
+		else
+		{
+			this.inSigth = false;
+		}
+		// Shooting needs sight and no reload or melee swing in progress.
+		if (this.inSigth && !this.isReload && !this.meleeAttack)
+		{
+			this.actionState = StaticEnemyStand.Action.attacking;
+			this.Attack();
+		}
+        }
+        else
+        {
+            GameObject target = GameObject.FindWithTag("Player");
+            if ((bool)target)
+            {
+                this.target = target.transform;
+            }
+        }
+	}
+    
+	private void ApplyDamage(float damage)
+	{
+        // Hits are ignored while no player has been found. Example: health 100 and two hits of 50
+        // reach 0 on the second hit, which calls Die and Decrementar_Enemigo once.
+        if (this.target != null)
+        {
+		health -= damage;
+		this.health = Mathf.Clamp(this.health, 0f, this.maxHealth);
+		this.InPain();
+		if (this.health == 0f && !this.dead)
+		{
+			this.Die();
+            g5.Decrementar_Enemigo();
+		}
+        }
+	}
+	public void FindPossible()
+	{
+		this.possibleTargets.Clear();
+		string[] text = this.tags;
+		for (int i = 0; i < text.Length; i++)
+		{
+			string tag = text[i];
+			GameObject[] c = GameObject.FindGameObjectsWithTag(tag);
+			this.possibleTargets.AddRange(c);
+		}
+	}
+	public Transform Look()
+	{
+        // Returns the nearest possibleTargets entry that passes InSight, or null when there is no
+        // player.
+        if (this.target != null)
+        {
+		Transform result = null;
+		float num = 3.40282347E+38f;
+		foreach (GameObject current in this.possibleTargets)
+		{
+			if (this.InSight(current.transform))
+			{
+				float num2 = Vector3.Distance(current.transform.position, base.transform.position);
+				if (num2 < num)
+				{
+					result = current.transform;
+					num = num2;
+				}
+			}
+		}
+		return result;
+        }
+        return null;
+	}
+    private bool Aim()
+    {
+        if (this.target != null)
+        {
+        Vector3 dif = target.position - transform.position;
+        Vector3 forward = transform.forward;
+        dif.y = 0;
+        float angle = Vector3.Angle(forward, dif);
+        // Facing must be within 5 degrees horizontally before Attack will fire.
+        if (angle < 5)
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+        }
+        return false;
+    }
+	private bool InSight(Transform target)
+	{
+        if (target != null)
+        {
+		Vector3 vector = target.position - base.transform.position;
+		Vector3 forward = base.transform.forward;
+		vector.y = 0f;
+		float num = Vector3.Angle(forward, vector);
+		if (num < this.fov)
+		{
+			RaycastHit raycastHit = default(RaycastHit);
+			Vector3 position = base.transform.position;
+			Vector3 position2 = target.position;
+			// Distance is measured in 3D before the eye and aim heights are added. Example: with
+			// sightDist 50 a target 49 units away passes, but after DecreaseVision only targets
+			// closer than 2 units do.
+			if (Vector3.Distance(position, position2) < this.sightDist)
+			{
+				position.y += 2f;
+                offset = 0.7f;
+				// The target's collider must be a CharacterController. Example: height 1.6 gives
+				// offset 0.7 - 0.4/2 = 0.5, the value Attack later adds when firing.
+				float height = 2f - (target.collider as CharacterController).height;
+				this.offset -= height / 2f;
+                position2.y += this.offset;
+				int mask = 8192;
+                // Inverting the single-bit mask makes the line test every layer except the one
+                // that bit selects.
+                mask = ~mask;
+                // Determines if there is something solid between the target & the enemy. If there isn't, both can see each other.
+				if (Physics.Linecast(position, position2, out raycastHit, mask) && raycastHit.collider.tag == target.tag)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+        }
+        return false;
+	}
+	/// <summary>
+	/// The checks run in order, and each new state is set after the check that handles it, so one
+	/// completion advances only one step. The alignment to StartPoint runs only when the return
+	/// path started here completes.
+	/// </summary>
+	public void LocomotionComplete(string notifying)
+	{
+		if (this.actionState == StaticEnemyStand.Action.chasing)
+		{
+			this.actionState = StaticEnemyStand.Action.idle;
+		}
+		if (this.actionState == StaticEnemyStand.Action.returning)
+		{
+			MonoBehaviour.print("align");
+			this.locomotion.AlignTo(this.StartPoint.transform);
+		}
+		if (this.actionState == StaticEnemyStand.Action.searching && !inSigth)
+		{
+			MonoBehaviour.print("returning");
+			this.actionState = StaticEnemyStand.Action.returning;
+			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, new AiLocomotion.OnLocDelegate(this.LocomotionComplete), "correr");
+		}
+		if (this.actionState == StaticEnemyStand.Action.searchPosition && !inSigth)
+		{
+			MonoBehaviour.print("start search");
+			this.actionState = StaticEnemyStand.Action.searching;
+			if (!this.anim.IsPlaying("idle_buscando"))
+			{
+				this.anim.Play("idle_buscando", PlayMode.StopAll);
+			}
+			this.locomotion.StartSearch(new AiLocomotion.OnLocDelegate(this.LocomotionComplete));
+		}
+	}
+	private void Attack()
+	{
+        if (this.target != null)
+        {
+        MonoBehaviour.print(Vector3.Distance(transform.position, target.position));
+        float dist = Vector3.Distance(transform.position, target.position);
+        if (this.attackRange > dist && Aim())
+		{
+			this.springfield.Update();
+			if (this.springfield.readyToShoot){
+				if(this.springfield.GetBulletsLeft() > 0){
+					this.anim.CrossFade("dis_pie", 0.3f, PlayMode.StopAll);
+					Vector3 position = this.target.position;
+                    position.y += this.offset;
+                    springfield.Fire(position);
+                    base.audio.PlayOneShot(shoot);
+				}
+                else
+                {
+                    // Reached when the gun is ready but out of bullets; a false result from
+                    // springfield.Reload leaves isReload unset, so the next frame retries.
+                    StartCoroutine(Reload());
+                    return;
+                }
+			}	
+		}
+        }
+	}
+    private IEnumerator AttackMelee()
+    {
+        MonoBehaviour.print("dentro de ataque melee");
+        if (this.target != null)
+        {
+        this.meleeAttack = true;
+        // The ray is built from the facing at the start of the swing and is sent with OnHit, even
+        // if the enemy turns during the delay.
+        Vector3 direction = base.transform.TransformDirection(Vector3.forward);
+        Ray ray = new Ray(base.transform.position, direction);
+        float delay = 0.8f;
+        anim.CrossFade("melee", 0.3f, PlayMode.StopAll);
+        yield return new WaitForSeconds(delay);
+        // Range is checked after the 0.8 second delay, so a player who steps beyond 2.5 units by
+        // then hears only the slash.
+        if (this.meleeRange > Vector3.Distance(base.transform.position, this.target.position))
+        {
+            base.audio.PlayOneShot(this.hitMelee);
+            // DontRequireReceiver lets these messages go unanswered without an error; ApplyDamage
+            // carries meleeDamage, 50 by default.
+            this.target.SendMessageUpwards("OnHit", ray, SendMessageOptions.DontRequireReceiver);
+            this.target.SendMessageUpwards("ApplyDamage", this.meleeDamage, SendMessageOptions.DontRequireReceiver);
+        }
+        else
+        {
+            base.audio.PlayOneShot(this.slashMelee);
+        }
+        // Waits out the rest of the clip. Example: a 1.5 second clip gives 0.7 seconds more, so
+        // meleeAttack clears as the clip ends.
+        yield return new WaitForSeconds(this.anim["melee"].length - delay);
+        this.meleeAttack = false;
+        }
+    }
+    private IEnumerator Reload()
+    {
+        if(this.springfield.Reload())
+        {
+            this.isReload = true;
+            base.audio.PlayOneShot(reload);
+            this.anim.CrossFade("recargar_pie", 0.3f, PlayMode.StopAll);
+            // isReload stays true for the whole reload clip.
+            yield return new WaitForSeconds(this.anim["recargar_pie"].length);
+            this.isReload = false;
+        }
+    }
+	public void Die()
+	{
+        // dead is set last; from then on Update's dead branch silences audio and destroys the
+        // object after 10 seconds.
+        anim.CrossFade("morir_dePie", 0.3f, PlayMode.StopAll);
+        UnityEngine.Object.Destroy(base.GetComponent<AiLocomotion>());
+        UnityEngine.Object.Destroy(base.GetComponent<CharacterController>());
+        dead = true;
+	}
+	public void InPain()
+	{
+        if (this.target != null)
+        {
+		this.locomotion.RotateToPoint(this.target.position);
+        }
+	}
+    /// <summary>
+    /// A second call before IncreasingVision saves 2 as the backup. IncreasingVision before any
+    /// DecreaseVision sets sightDist to 0.
+    /// </summary>
+    public void DecreaseVision()
+    {
+        this.tempSightDist = this.sightDist;
+        this.sightDist = 2f;
+        MonoBehaviour.print("disminuyo vision");
+    }
+    public void IncreasingVision()
+    {
+        this.sightDist = this.tempSightDist;
+        MonoBehaviour.print("normalizo vision");
+    }
+}
