@@ -72,7 +72,7 @@ public class PauseMenuGuardar : MonoBehaviour {
 	/// </summary>
 	Rect itemRect;
 	// Use this for initialization
-	void Start () {
+	public void Start () {
 		up = arrowUp;
 		down = arrowDown;
 		upRect = new Rect(upX, upY, arrowUp.width, arrowUp.height);

@@ -18,7 +18,7 @@ public class PauseMenuOpciones : MonoBehaviour {
 	Vector2 mousePos;
 	PauseMainMenu menu;
 	// Use this for initialization
-	void Start () {
+	public void Start () {
 		menu = transform.root.GetComponent<PauseMainMenu>();
 		menu.releaseMenuEscape = true;
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);

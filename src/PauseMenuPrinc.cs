@@ -29,7 +29,7 @@ public class PauseMenuPrinc : MonoBehaviour {
 	[HideInInspector]
 	public bool exit;
 	// Use this for initialization
-	void Start () {
+	public void Start () {
 		exit = false;
 		exitFocusIndex = 0;
 		aceptar.Focus = true;

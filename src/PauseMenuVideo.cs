@@ -24,7 +24,7 @@ public class PauseMenuVideo : MonoBehaviour {
 	QualityLevel calidad;
 	float newCalidad;
 	// Use this for initialization
-	void Start () {
+	public void Start () {
 		back.Focus = true;
 		newCalidad = 0;
 		menu = transform.root.GetComponent<PauseMainMenu>();

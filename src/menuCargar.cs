@@ -366,13 +366,13 @@ public class MenuCargar : MonoBehaviour {
 						// focusIndex is 0 only while load is enabled, so Return never triggers a
 						// disabled load.
 						if(focusIndex == 0) {
-							if(load.linkScene != Scene.none) {
+							if(load.linkScene != Scene.None) {
 								ButtonAction(load.linkScene);	
 							} else {
 								ButtonAction(load.action);
 							}
 						} else {
-							if(back.linkScene != Scene.none) {
+							if(back.linkScene != Scene.None) {
 								ButtonAction(back.linkScene);	
 							} else {
 								ButtonAction(back.action);
@@ -383,7 +383,7 @@ public class MenuCargar : MonoBehaviour {
 				case KeyCode.Escape:
 					if(menu.releaseEscape == true) {
 						menu.releaseEscape = false;
-						if(backScreen != Scene.none) {
+						if(backScreen != Scene.None) {
 							ButtonAction(backScreen);	
 						}
 					}
@@ -408,7 +408,7 @@ public class MenuCargar : MonoBehaviour {
 		
 		if(GUI.Button(back.btnRect, back.btnTexture, back.btnStyle)) {
 			
-			if(back.linkScene != Scene.none) {
+			if(back.linkScene != Scene.None) {
 				ButtonAction(back.linkScene);	
 			} else {
 				ButtonAction(back.action);
@@ -422,7 +422,7 @@ public class MenuCargar : MonoBehaviour {
 		if(GUI.Button(load.btnRect, load.btnTexture, load.btnStyle)) {
 			
 			if(!load.Disable) {
-				if(load.linkScene != Scene.none) {
+				if(load.linkScene != Scene.None) {
 					ButtonAction(load.linkScene);	
 				} else {
 					ButtonAction(load.action);

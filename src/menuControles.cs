@@ -115,7 +115,7 @@ public class MenuControles : MonoBehaviour {
 		
 		for(int i = 0; i < buttons.Length; i++) {
 			if(GUI.Button(buttons[i].btnRect, buttons[i].btnTexture, buttons[i].btnStyle)) {
-				if(buttons[i].linkScene != Scene.none) {
+				if(buttons[i].linkScene != Scene.None) {
 					ButtonAction(buttons[i].linkScene);	
 				} else {
 					ButtonAction(buttons[i].action);
@@ -134,7 +134,7 @@ public class MenuControles : MonoBehaviour {
 					if(menu.releaseReturn == true) {
 						menu.releaseReturn = false;
 						
-						if(buttons[focusIndex].linkScene != Scene.none) {
+						if(buttons[focusIndex].linkScene != Scene.None) {
 							ButtonAction(buttons[focusIndex].linkScene);	
 						} else {
 							ButtonAction(buttons[focusIndex].action);
@@ -144,7 +144,7 @@ public class MenuControles : MonoBehaviour {
 				case KeyCode.Escape:
 					if(menu.releaseEscape == true) {
 						menu.releaseEscape = false;
-						if(backScreen != Scene.none) {
+						if(backScreen != Scene.None) {
 							ButtonAction(backScreen);	
 						}
 					}

@@ -86,7 +86,7 @@ public class MenuCreditos : MonoBehaviour {
 			// On this screen a non-empty action takes precedence over linkScene.
 			if(back.action != string.Empty) {
 				ButtonAction(back.action);	
-			} else if(back.linkScene != Scene.none) {
+			} else if(back.linkScene != Scene.None) {
 				ButtonAction(back.linkScene);	
 			}
 			

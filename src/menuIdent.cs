@@ -135,13 +135,13 @@ public class MenuIdent : MonoBehaviour {
 						// focusIndex is 0 only while accept is enabled, so Return cannot accept an
 						// empty name.
 						if(focusIndex == 0) {
-							if(aceptar.linkScene != Scene.none) {
+							if(aceptar.linkScene != Scene.None) {
 								ButtonAction(aceptar.linkScene);	
 							} else {
 								ButtonAction(aceptar.action);
 							}
 						} else {
-							if(cancelar.linkScene != Scene.none) {
+							if(cancelar.linkScene != Scene.None) {
 								ButtonAction(cancelar.linkScene);	
 							} else {
 								ButtonAction(cancelar.action);
@@ -152,7 +152,7 @@ public class MenuIdent : MonoBehaviour {
 				case KeyCode.Escape:
 					if(menu.releaseEscape == true) {
 						menu.releaseEscape = false;
-						if(backScreen != Scene.none) {
+						if(backScreen != Scene.None) {
 							ButtonAction(backScreen);	
 						}
 					}
@@ -172,7 +172,7 @@ public class MenuIdent : MonoBehaviour {
 		
 		if(GUI.Button(cancelar.btnRect, cancelar.btnTexture, cancelar.btnStyle)) {
 			
-			if(cancelar.linkScene != Scene.none) {
+			if(cancelar.linkScene != Scene.None) {
 				ButtonAction(cancelar.linkScene);	
 			} else {
 				ButtonAction(cancelar.action);
@@ -184,7 +184,7 @@ public class MenuIdent : MonoBehaviour {
 		if(GUI.Button(aceptar.btnRect, aceptar.btnTexture, aceptar.btnStyle)) {
 			
 			if(!aceptar.Disable) {
-				if(aceptar.linkScene != Scene.none) {
+				if(aceptar.linkScene != Scene.None) {
 					ButtonAction(aceptar.linkScene);	
 				} else {
 					ButtonAction(aceptar.action);
