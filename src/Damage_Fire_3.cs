@@ -11,7 +11,7 @@ public class Damage_Fire_3 : MonoBehaviour {
 	public float 	hitPoints = 1;
 	public Panel_Objectivos objetivos = new Panel_Objectivos();
 	
-	public void Apply_Damage (float damage)
+	public void ApplyDamage (float damage)
 	{
 		hitPoints -= damage;
 		
