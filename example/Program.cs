@@ -67,7 +67,7 @@ public static class Program
 		string header = "== " + Application.loadedLevelName + " t=" + Time.timeSinceLevelLoad.ToString("0.00", CultureInfo.InvariantCulture);
 		GameObject player = GameObject.FindWithTag("Player");
 		HealthController health = player == null ? null : player.GetComponent<HealthController>();
-		if (health != null) header += " health=" + health.health;
+		if (health != null) header += " health=" + health.health + " pos=" + player.transform.position;
 		string text = header + Environment.NewLine + string.Join(Environment.NewLine, Engine.screen);
 		if (Engine.messages.Count > 0) text += Environment.NewLine + string.Join(Environment.NewLine, Engine.messages);
 		Engine.messages.Clear();

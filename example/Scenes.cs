@@ -70,7 +70,7 @@ public static class Scenes
 
 	private static void GameControlObject() { Add<GameControl>(Obj("GameControl", null, "GameControl")); }
 
-	private static void VideoPlayer() { Add<GUITexture>(Obj("VideoPlayer", null, "VideoPlayer")); }
+	private static GUITexture VideoPlayer() { return Add<GUITexture>(Obj("VideoPlayer", null, "VideoPlayer")); }
 
 	// Escenas
 
@@ -144,12 +144,13 @@ public static class Scenes
 
 	private static void VideoScene()
 	{
-		VideoPlayer();
+		GUITexture player = VideoPlayer();
 		GameObject go = Obj("Video");
 		Add<AudioSource>(go);
 		Add<VideoController>(go, v => {
 			v.videos = new[] { new MovieTexture { name = "intro1", duration = 2, audioClip = Clip("intro1") }, new MovieTexture { name = "intro2", duration = 2, audioClip = Clip("intro2") } };
 			v.nextScene = "Loading_Nivel1";
+			player.texture = v.videos[0];
 		});
 	}
 
@@ -167,8 +168,9 @@ public static class Scenes
 		GameObject levelController = Obj("LevelController", null, "LevelController");
 		Add<LevelController5>(levelController);
 
+		// Nivel1 marks its arrival as objective 0; the other levels watch health and ammo instead
 		Panel_Objectivos objetivos = Add<Panel_Objectivos>(Obj("Objetivos"), p => {
-			p.description = new[] { "Encontrar un botiquin", "Abatir a los enemigos", "Llegar al punto de encuentro" };
+			p.description = new[] { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion", "Recuperar los documentos" };
 			p.secundario = new bool[3]; p.visibilidad = new[] { true, true, true }; p.cumplido = new bool[3];
 			p.background = Tex("objetivos_background", 400, 200); p.enable = Tex("objetivo_cumplido", 16, 16); p.disable = Tex("objetivo_pendiente", 16, 16);
 			p.mySkin = new GUISkin(); p.clip = Clip("objetivo");
@@ -176,16 +178,21 @@ public static class Scenes
 		Add<AudioSource>(objetivos.gameObject);
 
 		GameObject player = Player(objetivos);
-		WeaponList weapons = player.GetComponentInChildren<WeaponList>();
+		string next = n < 5 ? "Loading_Nivel" + (n + 1) : "MainMenu";
 
-		Game_Control_5 g5 = Add<Game_Control_5>(Obj("Game_Control_5"), g => { g.cantidad_Enemigos = 1; g.levelName = "Loading_Nivel" + (n + 1); g.objetivos = objetivos; });
-		Add<Objetive_controller>(Obj("Objetive_controller"), o => { o.objetivos = objetivos; });
+		Game_Control_5 g5 = Add<Game_Control_5>(Obj("Game_Control_5"), g => { g.cantidad_Enemigos = 1; g.levelName = next; g.objetivos = objetivos; });
+		if (n != 1) Add<Objetive_controller>(Obj("Objetive_controller"), o => { o.objetivos = objetivos; });
 		Add<GameControl_1>(Obj("GameControl_1"), g => { g.minutos = 3; g.wash_background = Tex("wash"); g.failed = Tex("mision_fallida"); g.mySkin = new GUISkin(); g.mySkin2 = new GUISkin(); });
 
-		// Salida del nivel y aviso de los límites
-		Transform exit = Obj("Punto_Final").transform;
-		exit.position = new Vector3(0, 0, 200);
-		Add<Final_Nivel>(exit.gameObject, f => { f.centerObject = exit; f.radio = 5; f.endLevel = true; f.menssage_Alert = Tex("faltan_objetivos"); f.levelName = "Loading_Nivel" + (n + 1); });
+		// Salida del nivel, una distinta en cada nivel, y aviso de los límites
+		GameObject exit = Obj("Punto_Final");
+		exit.transform.position = new Vector3(0, 0, 200);
+		Texture2D alert = Tex("faltan_objetivos", 800, 49);
+		if (n == 1) Add<Final_Nivel>(exit, f => { f.centerObject = exit.transform; f.radio = 5; f.endLevel = true; f.menssage_Alert = alert; f.levelName = next; f.objetivo = objetivos; });
+		if (n == 2) Add<Final_Nivel1>(exit, f => { f.centerObject = exit.transform; f.radio = 5; f.endLevel = true; f.menssage_Alert = alert; f.levelName = next; f.objetivo = objetivos; });
+		if (n == 3) Add<Final_Nivel2>(exit, f => { f.radio = 5; f.endLevel = true; f.levelName = next; f.objetivo = objetivos; });
+		if (n == 4) Add<Paso_Nivel_Intermedio>(exit, f => { f.radio = 5; f.endLevel = true; f.levelName = next; f.objetivos = objetivos; f.cantObjeChek = 2; });
+		if (n == 5) Add<Change_Level_3>(exit, f => { f.radio = 5; f.levelName = next; f.objetivo = objetivos; });
 		Transform boundary = Obj("Limite").transform;
 		boundary.position = new Vector3(0, 0, -100);
 		Add<MensajeAviso>(boundary.gameObject, m => {
@@ -208,7 +215,7 @@ public static class Scenes
 		zona.transform.position = new Vector3(-40, 0, 0);
 		Add<BoxCollider>(zona, b => { b.isTrigger = true; b.size = new Vector3(10, 4, 10); });
 		Add<CheckPlayerCollision>(zona);
-		Enemy(g5, new Vector3(0, 0, 30));
+		Enemy(g5, new Vector3(0, 0, 80));
 
 		// Aliado
 		GameObject ally = Obj("Aliado", null, "Ally");
@@ -262,7 +269,7 @@ public static class Scenes
 			s.StartPoint = Point("Enemigo_inicio", position);
 			s.patrolPoints = new[] { Point("Patrulla0", position), Point("Patrulla1", position + new Vector3(5, 0, 0)) };
 			s.tags = new[] { "Player", "Ally" };
-			s.g5 = g5;
+			s.g5 = g5; s.correr = "correr"; s.caminar = "caminar";
 		});
 	}
 
