@@ -100,11 +100,14 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
 
+		/// <summary>A click takes the event, as the engine does, so no later control sees it.</summary>
 		public static bool Button(Rect position, Texture image, GUIStyle style)
 		{
 			Record("button " + Name(image), position);
 			Event e = Event.current;
-			return enabled && e.type == EventType.MouseUp && e.button == 0 && position.Contains(e.mousePosition);
+			if (!enabled || e.type != EventType.MouseUp || e.button != 0 || !position.Contains(e.mousePosition)) return false;
+			e.type = EventType.Used;
+			return true;
 		}
 
 		public static void SetNextControlName(string name) { nextControlName = name; }

@@ -17,7 +17,7 @@ namespace UnityEngine
 
 	public enum EventType
 	{
-		MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7,
+		MouseDown = 0, MouseUp = 1, KeyDown = 4, KeyUp = 5, Repaint = 7, Used = 12,
 		mouseUp = MouseUp, keyDown = KeyDown
 	}
 
