@@ -207,6 +207,7 @@ public static class Scenes
 		Pickup("Colt45_municion", PickupObject.Type.ammo, 1, 8, new Vector3(30, 0, 0));
 		Pickup("Botiquin", PickupObject.Type.health, 0, 50, new Vector3(40, 0, 0));
 		Pickup("Documentos", PickupObject.Type.objective, 2, 0, new Vector3(50, 0, 0));
+		Pickup("Granada_pickup", PickupObject.Type.weapon, 4, 3, new Vector3(60, 0, 0));
 
 		// Enemigos
 		GameObject enemyControl = Obj("EnemyControl", null, "EnemyControl");
@@ -299,7 +300,7 @@ public static class Scenes
 			Weapon<Thompson>(holder, 3, "Principal", true, w => w.muzzleFlashThompson = Muzzle(w)),
 			Weapon<GrenadeLob>(holder, 4, "Complementary", false, w => { w._projectile = Projectile("Granada"); w._totalGrenade = 3; }),
 			Weapon<CoctelMolotov>(holder, 5, "Complementary", false, w => { w._projectile = Projectile("Molotov"); w._totalMolotov = 3; w._flame = Obj("Llama", w.transform); }) };
-		list[0].equiped = list[1].equiped = list[4].equiped = list[5].equiped = true;
+		list[0].equiped = list[1].equiped = list[5].equiped = true;
 		Add<WeaponList>(holder, w => { w.list = list; w.pos_p = 0; w.pos_s = 1; w.pos_c = 5; w.pos_a = 0; });
 		Add<PlayerWeapons>(holder, p => {
 			p.frameSpringfield = Tex("marco_springfield", 120, 60); p.ammoSpringfield = Tex("bala_springfield", 10, 4); p.zoomSpringfield = Tex("mira_springfield");
