@@ -64,7 +64,7 @@ public class MensajeAviso : MonoBehaviour
                 {
                     nivel = Application.loadedLevelName;
                     Application.LoadLevel(nivel);
-
+                    Time.timeScale = 1;
                 }
             }
         }
