@@ -228,7 +228,7 @@ public static class Scenes
 		Add<Ally_healthController>(ally, a => a.failed = Tex("aliado_caido"));
 		Add<UpAlly>(ally, u => {
 			u.waypoints = new[] { Point("Waypoint0", new Vector3(-5, 0, 0)), Point("Waypoint1", new Vector3(-5, 0, 10)), Point("Waypoint2", new Vector3(-5, 0, 20)) };
-			u.consecutiveWaypoints = new int[0];
+			u.consecutiveWaypoints = new[] { 1 };
 			u.tags = new[] { "Enemy" };
 		});
 

@@ -1,7 +1,8 @@
 /*
  * Keeps fixed-size tables of notification callbacks for allies (15 slots) and enemies (30 slots)
  * and gives each registrant its slot index as its id. Unregister empties a slot without handing it
- * out again, and NextPointAllys sends "NextPoint" to every filled ally slot.
+ * out again, and NextPointAllys sends "NextPoint" to every filled ally slot; Start sends the first
+ * one, after every ally has registered in its Awake.
  */
 using UnityEngine;
 
@@ -15,7 +16,7 @@ public class LevelController5: MonoBehaviour {
 	private int enemy_id = -1;
 	// Use this for initialization
 	void Start () {
-	
+		NextPointAllys();
 	}
 	
 	// Update is called once per frame
