@@ -216,7 +216,7 @@ public static class Scenes
 		zona.transform.position = new Vector3(-40, 0, 0);
 		Add<BoxCollider>(zona, b => { b.isTrigger = true; b.size = new Vector3(10, 4, 10); });
 		Add<CheckPlayerCollision>(zona);
-		Enemy(g5, new Vector3(0, 0, 80));
+		Enemy(n, g5, new Vector3(0, 0, 80));
 
 		// Aliado
 		GameObject ally = Obj("Aliado", null, "Ally");
@@ -252,7 +252,9 @@ public static class Scenes
 		Add<PickupObject>(go, p => { p.myType = type; p.id = id; p.amount = amount; p.message = Tex(name + "_mensaje", 200, 40); p.description = name; });
 	}
 
-	private static void Enemy(Game_Control_5 g5, Vector3 position)
+	/// <summary>Each level holds a different kind of enemy: StaticEnemy, StaticEnemyKnee,
+	/// StaticEnemyOfficial, StaticEnemyStand, then EnemyCal30 with its machine gun.</summary>
+	private static void Enemy(int n, Game_Control_5 g5, Vector3 position)
 	{
 		GameObject enemy = Obj("Enemigo", null, "Enemy");
 		enemy.transform.position = position;
@@ -261,17 +263,25 @@ public static class Scenes
 		Add<AudioSource>(enemy);
 		Add<Animation>(Obj("Modelo", enemy.transform));
 		Add<AiLocomotion>(enemy);
-		Transform rifle = Obj("SpringfieldEnemy", enemy.transform).transform;
-		rifle.localPosition = new Vector3(0, 1, 1);
-		Add<SpringfieldEnemy>(rifle.gameObject, s => s.muzzleFlash = Add<Renderer>(Obj("Muzzle", rifle)));
-		Add<AudioSource>(rifle.gameObject);
-		Add<StaticEnemy>(enemy, s => {
+		Transform gun = Obj(n == 5 ? "MachineGun" : "SpringfieldEnemy", enemy.transform).transform;
+		gun.localPosition = new Vector3(0, 1, 1);
+		Add<AudioSource>(gun.gameObject);
+		Renderer muzzle = Add<Renderer>(Obj("Muzzle", gun));
+		if (n == 5) Add<MachineGun>(gun.gameObject, m => m.muzzleFlash = muzzle);
+		else Add<SpringfieldEnemy>(gun.gameObject, s => s.muzzleFlash = muzzle);
+		GameObject start = Point("Enemigo_inicio", position);
+		string[] tags = { "Player", "Ally" };
+		string[] die = { "morir" };
+		if (n == 1) Add<StaticEnemy>(enemy, s => {
 			s.slashMelee = Clip("slash"); s.hitMelee = Clip("hit"); s.shoot = Clip("enemy_shot"); s.reload = Clip("enemy_reload");
-			s.StartPoint = Point("Enemigo_inicio", position);
+			s.StartPoint = start;
 			s.patrolPoints = new[] { Point("Patrulla0", position), Point("Patrulla1", position + new Vector3(5, 0, 0)) };
-			s.tags = new[] { "Player", "Ally" };
-			s.g5 = g5; s.correr = "correr"; s.caminar = "caminar";
+			s.tags = tags; s.g5 = g5; s.correr = "correr"; s.caminar = "caminar";
 		});
+		if (n == 2) Add<StaticEnemyKnee>(enemy, s => { s.shoot = Clip("enemy_shot"); s.reload = Clip("enemy_reload"); s.StartPoint = start; s.tags = tags; s.animsDie = die; s.g5 = g5; });
+		if (n == 3) Add<StaticEnemyOfficial>(enemy, s => { s.shoot = Clip("enemy_shot"); s.reload = Clip("enemy_reload"); s.StartPoint = start; s.tags = tags; s.animsDie = die; s.g5 = g5; });
+		if (n == 4) Add<StaticEnemyStand>(enemy, s => { s.slashMelee = Clip("slash"); s.hitMelee = Clip("hit"); s.shoot = Clip("enemy_shot"); s.reload = Clip("enemy_reload"); s.StartPoint = start; s.tags = tags; s.g5 = g5; });
+		if (n == 5) Add<EnemyCal30>(enemy, s => { s.slashMelee = Clip("slash"); s.hitMelee = Clip("hit"); s.shoot = Clip("enemy_shot"); s.g5 = g5; });
 	}
 
 	private static GameObject Player(Panel_Objectivos objetivos)
