@@ -177,7 +177,7 @@ public static class Scenes
 		});
 		Add<AudioSource>(objetivos.gameObject);
 
-		GameObject player = Player(objetivos);
+		GameObject player = Player(objetivos, n);
 		string next = n < 5 ? "Loading_Nivel" + (n + 1) : "MainMenu";
 
 		Game_Control_5 g5 = Add<Game_Control_5>(Obj("Game_Control_5"), g => { g.cantidad_Enemigos = 1; g.levelName = next; g.objetivos = objetivos; });
@@ -284,7 +284,8 @@ public static class Scenes
 		if (n == 5) Add<EnemyCal30>(enemy, s => { s.slashMelee = Clip("slash"); s.hitMelee = Clip("hit"); s.shoot = Clip("enemy_shot"); s.g5 = g5; });
 	}
 
-	private static GameObject Player(Panel_Objectivos objetivos)
+	/// <summary>Past Nivel1 the Springfield has no spare rounds, so that ammunition is an objective.</summary>
+	private static GameObject Player(Panel_Objectivos objetivos, int n)
 	{
 		GameObject player = Obj("Player", null, "Player");
 		Add<CharacterController>(player);
@@ -304,7 +305,7 @@ public static class Scenes
 		GameObject holder = Obj("Weapons", cam.transform);
 		Add<AudioSource>(holder);
 		Weapon[] list = {
-			Weapon<Springfield>(holder, 0, "Principal", false, w => { w.muzzleFlash = Muzzle(w); w.totalBullets = 10; }),
+			Weapon<Springfield>(holder, 0, "Principal", false, w => { w.muzzleFlash = Muzzle(w); w.totalBullets = n == 1 ? 10 : 5; }),
 			Weapon<Colt45>(holder, 1, "Secondary", true, w => w.muzzleFlashColt = Muzzle(w)),
 			Weapon<Carabine>(holder, 2, "Principal", true, w => w.muzzleFlashCarabine = Muzzle(w)),
 			Weapon<Thompson>(holder, 3, "Principal", true, w => w.muzzleFlashThompson = Muzzle(w)),
