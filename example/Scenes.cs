@@ -2,7 +2,8 @@
  * The scenes, built in code: scenes are engine data and are not written, so the host makes each
  * one's objects from the game's own classes, set up as their fields and comments say. Textures,
  * clips and videos are blank placeholders. MainMenu, Video_Campanna, Loading_NivelN and NivelN
- * (N from 1 to 5) are known; every level scene has the same layout.
+ * (N from 1 to 5) are known; the level scenes share one layout and differ in their exit, their kind
+ * of enemy and their objectives.
  */
 using System;
 using Pathfinding;
