@@ -1,0 +1,39 @@
+/*
+ * Test helper: starts a scene of the example host in a fresh folder with an empty Save/Save.xml
+ * (or the records given) and runs typed commands as the example does.
+ */
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Host
+{
+	public const string Record = "<Name>Juan</Name>\n<Level>LA PLAYA</Level>\n<Date>01/01/2026</Date>\n<Player>2</Player>\n<Scene>Loading_Nivel2</Scene>\n";
+
+	public static string Start(string scene, string records = "")
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "Save"));
+		File.WriteAllText(Path.Combine(dir, "Save", "Save.xml"), "<Data>\n" + records + "</Data>\n");
+		Directory.SetCurrentDirectory(dir);
+		Engine.Reset();
+		Scenes.Install();
+		Engine.LoadLevel(scene);
+		return Program.Run("wait 1");
+	}
+
+	/// <summary>Runs each command and returns every frame that they print.</summary>
+	public static string Do(params string[] commands)
+	{
+		string all = string.Empty;
+		foreach (string command in commands) all += Program.Run(command) + "\n";
+		return all;
+	}
+
+	public static T Find<T>(string tag) where T : Component { return GameObject.FindWithTag(tag).GetComponent<T>(); }
+
+	public static string SaveFile { get { return File.ReadAllText("Save/Save.xml"); } }
+}

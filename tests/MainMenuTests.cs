@@ -1,0 +1,66 @@
+/*
+ * The main menu's jobs, run through the example host's MainMenu scene.
+ */
+using UnityEngine;
+using Xunit;
+
+public class MainMenuTests
+{
+	[Fact]
+	public void KeysMoveTheFocusAndTheQuitPopupQuits()
+	{
+		Assert.Contains("button nueva_partida_focus (300, 200, 200, 40)", Host.Start("MainMenu"));
+		Assert.Contains("button cargar_partida_focus", Host.Do("key downarrow"));
+		string popup = Host.Do("click 310 410");
+		Assert.Contains("texture exit_popup", popup);
+		Host.Do("key return");
+		Assert.True(Engine.quitRequested);
+	}
+
+	[Fact]
+	public void ProfileGoesToGameControlAndAnEmptyNameIsRefused()
+	{
+		Host.Start("MainMenu");
+		Assert.Contains("texture perfil1", Host.Do("click 310 210"));
+		Assert.Contains("texture perfil2", Host.Do("key rightarrow"));
+		Assert.Contains("button ident_aceptar_disable", Host.Do("key return"));
+		int[] player = new int[1];
+		GameObject.FindWithTag("GameControl").SendMessage("GetSelected2", player);
+		Assert.Equal(2, player[0]);
+		Assert.Contains("== MainMenu", Host.Do("click 510 510"));
+	}
+
+	[Fact]
+	public void NewGamePlaysTheCampaignVideoThenTheFirstLevel()
+	{
+		Host.Start("MainMenu");
+		string video = Host.Do("click 310 210", "click 550 520", "wait 1", "text Juan", "click 510 510", "wait 2");
+		Assert.Contains("video intro1", video);
+		Assert.Contains("== Nivel1", Host.Do("wait 350"));
+	}
+
+	[Fact]
+	public void LoadIsDisabledUntilARecordIsPicked()
+	{
+		Host.Start("MainMenu", Host.Record);
+		string list = Host.Do("click 310 260");
+		Assert.Contains("button cargar_cargar_disable", list);
+		Assert.Contains("label \"LA PLAYA\"", list);
+		Assert.Contains("== MainMenu", Host.Do("click 510 510"));
+		Assert.Contains("cargar_cargar_focus", Host.Do("click 120 185"));
+		Assert.Contains("== Loading_Nivel2", Host.Do("click 510 510"));
+		Assert.Contains("== Nivel2", Host.Do("wait 5"));
+	}
+
+	[Fact]
+	public void OptionsSetTheQualityAndShowControlsAndCredits()
+	{
+		Host.Start("MainMenu");
+		Host.Do("click 310 310", "click 310 260", "click 155 305", "click 155 305");
+		Assert.Equal(QualityLevel.Fastest, QualitySettings.currentLevel);
+		Host.Start("MainMenu");
+		Assert.Contains("texture mirar", Host.Do("click 310 310", "click 310 310", "click 30 260"));
+		Host.Start("MainMenu");
+		Assert.Contains("video creditos_video", Host.Do("click 310 360"));
+	}
+}
