@@ -43,7 +43,7 @@ public static class Program
 			case "button": Input.PressButton(arg); Engine.Step(); Input.ReleaseButton(arg); break;
 			case "buttondown": Input.PressButton(arg); break;
 			case "buttonup": Input.ReleaseButton(arg); break;
-			case "axis": Input.SetAxis(words[0], Number(words[words.Length - 1])); break;
+			case "axis": Input.SetAxis(arg.Substring(0, arg.LastIndexOf(' ')), Number(words[words.Length - 1])); break;
 			case "move": Input.MoveMouse(Number(words[0]), Number(words[1])); break;
 			case "click":
 				Input.MoveMouse(Number(words[0]), Number(words[1]));

@@ -4,6 +4,7 @@
  */
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -33,7 +34,9 @@ static class Host
 		return all;
 	}
 
-	public static T Find<T>(string tag) where T : Component { return GameObject.FindWithTag(tag).GetComponent<T>(); }
+	public static T Get<T>() where T : Component { return (T)UnityEngine.Object.FindObjectsOfType(typeof(T)).FirstOrDefault(); }
+
+	public static bool Exists(string name) { return UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Any(t => t.name == name); }
 
 	public static string SaveFile { get { return File.ReadAllText("Save/Save.xml"); } }
 }
