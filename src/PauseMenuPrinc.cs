@@ -246,9 +246,11 @@ public class PauseMenuPrinc : MonoBehaviour {
 			CancelFocus(false);
 			break;
 		case "AceptarExit":
-			// Confirming exit destroys the Player-tagged object and then loads the MainMenu scene.
+			// Confirming exit destroys the Player-tagged object, resumes time (it carries over a
+			// scene load) and then loads the MainMenu scene.
 			GameObject player = GameObject.FindWithTag("Player");
 			Destroy(player);
+			Time.timeScale = 1;
 			Application.LoadLevel("MainMenu");
 			break;
 		default:
