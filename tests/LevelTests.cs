@@ -1,0 +1,89 @@
+/*
+ * The jobs of enemies, allies and level rules, run through the example host's level scenes.
+ */
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	private static float Health { get { return GameObject.FindWithTag("Player").GetComponent<HealthController>().health; } }
+
+	[Theory]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	[InlineData(5)]
+	public void EachLevelsEnemySeesAndShootsThePlayer(int level)
+	{
+		Host.Start("Nivel" + level);
+		Host.Do("axis Vertical 1", "wait 700", "axis Vertical 0", "wait 200");
+		Assert.True(Health < 60);
+	}
+
+	[Fact]
+	public void TheVisionZoneShrinksAndRestoresEnemyVision()
+	{
+		Host.Start("Nivel1");
+		Assert.Contains("log: disminuyo vision", Host.Do("axis Horizontal -1", "wait 700"));
+		Assert.Contains("log: normalizo vision", Host.Do("axis Horizontal 1", "wait 150"));
+	}
+
+	[Fact]
+	public void TheAllyWalksItsWaypointsToTheLast()
+	{
+		Host.Start("Nivel1");
+		Transform ally = GameObject.FindWithTag("Ally").transform;
+		Assert.Contains("log: entro a la funcion Die", Host.Do("wait 600"));
+		Assert.InRange(ally.position.z, 19, 21);
+	}
+
+	[Fact]
+	public void TheCountdownFailsTheLevelAndReturnRestarts()
+	{
+		Host.Start("Nivel1");
+		Assert.Contains("texture mision_fallida ", Host.Do("wait 9100"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("field \"02:59\"", Host.Do("key return", "wait 5"));
+	}
+
+	[Fact]
+	public void LeavingTheZoneWarnsThenFailsTheMission()
+	{
+		Host.Start("Nivel1");
+		Assert.Contains("texture volver_a_la_zona", Host.Do("axis Vertical -1", "wait 1200"));
+		Assert.Contains("texture mision_fallida1", Host.Do("wait 450"));
+	}
+
+	[Fact]
+	public void TheFirstExitOpensOnceItsObjectivesAreMet()
+	{
+		Host.Start("Nivel1");
+		Host.Do("button Fire1", "wait 150", "axis Horizontal 1", "wait 850", "axis Horizontal -1", "wait 850", "axis Horizontal 0");
+		Assert.Contains("== Nivel2", Host.Do("axis Vertical 1", "wait 3300"));
+	}
+
+	[Fact]
+	public void AnExitRefusesThePlayerWithObjectivesMissing()
+	{
+		Host.Start("Nivel2");
+		Host.Do("button Fire1", "wait 150", "axis Vertical 1", "wait 3300");
+		string blinking = Host.Do("wait 20", "wait 20", "wait 20", "wait 20");
+		Assert.Contains("texture faltan_objetivos", blinking);
+		Assert.DoesNotContain("== Nivel3", blinking);
+	}
+
+	[Fact]
+	public void TheHealthKitCompletesItsObjective()
+	{
+		Host.Start("Nivel2");
+		Host.Do("axis Horizontal 1", "wait 700");
+		Assert.True(Host.Get<Panel_Objectivos>().cumplido[0]);
+	}
+
+	[Fact]
+	public void KillingTheLastEnemyMovesOnToTheNextLevel()
+	{
+		Host.Start("Nivel4");
+		Assert.Contains("== Nivel5", Host.Do("button Fire1", "wait 300"));
+	}
+}
