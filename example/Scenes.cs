@@ -3,7 +3,7 @@
  * one's objects from the game's own classes, set up as their fields and comments say. Textures,
  * clips and videos are blank placeholders. MainMenu, Video_Campanna, Loading_NivelN and NivelN
  * (N from 1 to 5) are known; the level scenes share one layout and differ in their exit, their kind
- * of enemy and their objectives.
+ * of enemy and their objectives; Nivel1 adds a landing soldier and Nivel3 a warehouse to burn.
  */
 using System;
 using Pathfinding;
@@ -169,10 +169,14 @@ public static class Scenes
 		GameObject levelController = Obj("LevelController", null, "LevelController");
 		Add<LevelController5>(levelController);
 
-		// Nivel1 marks its arrival as objective 0; the other levels watch health and ammo instead
+		// Nivel1 marks its arrival as objective 0; the other levels watch health and ammo instead,
+		// and Nivel3 has the warehouse to burn as objective 2
 		Panel_Objectivos objetivos = Add<Panel_Objectivos>(Obj("Objetivos"), p => {
-			p.description = new[] { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion", "Recuperar los documentos" };
-			p.secundario = new bool[3]; p.visibilidad = new[] { true, true, true }; p.cumplido = new bool[3];
+			p.description = new[] { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion", "Incendiar el almacen", "Recuperar los documentos" };
+			if (n != 3) p.description = new[] { p.description[0], p.description[1], p.description[3] };
+			int count = p.description.Length;
+			p.secundario = new bool[count]; p.visibilidad = new bool[count]; p.cumplido = new bool[count];
+			for (int i = 0; i < count; i++) p.visibilidad[i] = true;
 			p.background = Tex("objetivos_background", 400, 200); p.enable = Tex("objetivo_cumplido", 16, 16); p.disable = Tex("objetivo_pendiente", 16, 16);
 			p.mySkin = new GUISkin(); p.clip = Clip("objetivo");
 		});
@@ -207,7 +211,8 @@ public static class Scenes
 		Pickup("Thompson_pickup", PickupObject.Type.weapon, 3, 30, new Vector3(20, 0, 0));
 		Pickup("Colt45_municion", PickupObject.Type.ammo, 1, 8, new Vector3(30, 0, 0));
 		Pickup("Botiquin", PickupObject.Type.health, 0, 50, new Vector3(40, 0, 0));
-		Pickup("Documentos", PickupObject.Type.objective, 2, 0, new Vector3(50, 0, 0));
+		int documentos = objetivos.description.Length - 1;
+		Add<Objetivos_Radar>(Pickup("Documentos", PickupObject.Type.objective, documentos, 0, new Vector3(50, 0, 0)), r => { r.numeroObjetivo = documentos + 1; r.objetivos = objetivos; });
 		Pickup("Granada_pickup", PickupObject.Type.weapon, 4, 3, new Vector3(60, 0, 0));
 
 		// Enemigos
@@ -233,8 +238,46 @@ public static class Scenes
 			u.tags = new[] { "Enemy" };
 		});
 
+		if (n == 1) Landing();
+		if (n == 3) Warehouse(objetivos, player.GetComponentInChildren<WeaponList>());
+
+		GameObject ambiente = Obj("Ambiente");
+		Add<AudioSource>(ambiente, a => { a.clip = Clip("ambiente"); a.Play(); });
+		Add<Stop_Sound>(ambiente);
 		Add<ShowFPS>(Obj("ShowFPS"));
 		PauseMenu();
+	}
+
+	/// <summary>A soldier runs up the beach, takes cover halfway and crouches at the end.</summary>
+	private static void Landing()
+	{
+		GameObject soldier = Obj("Soldado_desembarco");
+		soldier.transform.position = new Vector3(5, 0, -20);
+		Add<CharacterController>(soldier);
+		Add<Animation>(Obj("Modelo", soldier.transform));
+		Add<Desembarco>(soldier, d => {
+			d.waypoints = new[] { Point("Playa0", new Vector3(5, 0, -10)), Point("Playa1", new Vector3(5, 0, 0)), Point("Playa2", new Vector3(5, 0, 10)) };
+			d.changeAnimPoint = new[] { "", "agacharse", "" };
+			d.finalAnimation = "agacharse";
+		});
+	}
+
+	/// <summary>Nivel3: the warehouse burns when shot, which completes objective 2; the door opens
+	/// at the first objective done; and the molotov must be kept until the warehouse burns.</summary>
+	private static void Warehouse(Panel_Objectivos objetivos, WeaponList weapons)
+	{
+		GameObject burnt = Obj("Almacen_quemado");
+		Rigidbody burntBody = Add<Rigidbody>(burnt);
+		Engine.MakePrefab(burnt);
+		GameObject almacen = Obj("Almacen");
+		almacen.transform.position = new Vector3(0, 1, 30);
+		Add<BoxCollider>(almacen, b => b.size = new Vector3(2, 2, 2));
+		Add<Damage_Fire_3>(almacen, d => { d.deadReplacement = burntBody; d.Objetivo_Number = 2; d.objetivos = objetivos; });
+		GameObject puerta = Obj("Puerta");
+		puerta.transform.position = new Vector3(0, 0, 35);
+		Add<Animation>(Obj("Modelo", puerta.transform));
+		Add<Puerta>(puerta, p => { p.cantObj = 1; p.objetivos = objetivos; });
+		Add<CheckMolotov>(Obj("CheckMolotov"), c => { c.failedTexture = Tex("mision_fallida_molotov"); c.weapons = weapons; c.objetivos = objetivos; });
 	}
 
 	private static GameObject Point(string name, Vector3 position)
@@ -245,12 +288,13 @@ public static class Scenes
 		return go;
 	}
 
-	private static void Pickup(string name, PickupObject.Type type, int id, int amount, Vector3 position)
+	private static GameObject Pickup(string name, PickupObject.Type type, int id, int amount, Vector3 position)
 	{
 		GameObject go = Obj(name);
 		go.transform.position = position;
 		Add<BoxCollider>(go, b => { b.isTrigger = true; b.size = new Vector3(2, 2, 2); });
 		Add<PickupObject>(go, p => { p.myType = type; p.id = id; p.amount = amount; p.message = Tex(name + "_mensaje", 200, 40); p.description = name; });
+		return go;
 	}
 
 	/// <summary>Each level holds a different kind of enemy: StaticEnemy, StaticEnemyKnee,

@@ -86,4 +86,48 @@ public class LevelTests
 		Host.Start("Nivel4");
 		Assert.Contains("== Nivel5", Host.Do("button Fire1", "wait 300"));
 	}
+
+	[Fact]
+	public void ShootingTheWarehouseBurnsItAndOpensTheDoor()
+	{
+		Host.Start("Nivel3");
+		Host.Do("button Fire1", "wait 5");
+		Assert.False(Host.Exists("Almacen"));
+		Assert.True(Host.Exists("Almacen_quemado(Clone)"));
+		Assert.True(Host.Get<Panel_Objectivos>().cumplido[2]);
+		Assert.True(Host.Get<Puerta>().GetComponentInChildren<Animation>().IsPlaying("Puerta_nivel3"));
+		Assert.False(Host.Exists("CheckMolotov"));
+	}
+
+	[Fact]
+	public void LosingTheMolotovBeforeTheFireFailsTheMissionAndStopsTheSound()
+	{
+		Host.Start("Nivel3");
+		Assert.Contains("texture mision_fallida_molotov", Host.Do("axis Horizontal 1", "wait 1000"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(Host.Get<Stop_Sound>().audio.isPlaying);
+		Assert.Contains("== Nivel3 t=0.02", Host.Do("axis Horizontal 0", "key return"));
+		Assert.True(Host.Exists("Almacen"));
+	}
+
+	[Fact]
+	public void TheRadarMarksAnObjectiveUntilItIsDone()
+	{
+		Host.Start("Nivel2");
+		Assert.Equal("Documentos", GameObject.FindWithTag("Objective").name);
+		Host.Get<Panel_Objectivos>().ObjetivoCumplido(2);
+		Host.Do("wait 1");
+		Assert.Null(GameObject.FindWithTag("Objective"));
+	}
+
+	[Fact]
+	public void TheLandingSoldierRunsTakesCoverAndCrouchesAtTheEnd()
+	{
+		Host.Start("Nivel1");
+		Transform soldier = Host.Get<Desembarco>().transform;
+		Host.Do("wait 350");
+		Assert.True(soldier.GetComponentInChildren<Animation>().IsPlaying("agacharse"));
+		Host.Do("wait 350");
+		Assert.InRange(soldier.position.z, 9, 10);
+	}
 }
