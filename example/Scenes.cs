@@ -232,6 +232,7 @@ public static class Scenes
 		Add<AnimationController>(ally);
 		Add<AiLocomotion>(ally);
 		Add<Ally_healthController>(ally, a => a.failed = Tex("aliado_caido"));
+		Add<Ally>(ally);
 		Add<UpAlly>(ally, u => {
 			u.waypoints = new[] { Point("Waypoint0", new Vector3(-5, 0, 0)), Point("Waypoint1", new Vector3(-5, 0, 10)), Point("Waypoint2", new Vector3(-5, 0, 20)) };
 			u.consecutiveWaypoints = new[] { 1 };

@@ -1,6 +1,6 @@
 /*
  * The first damage the ally takes while the game runs freezes time and shows the failed texture
- * full screen. Return then reloads the current scene.
+ * full screen. Return then reloads the current scene and resumes time.
  */
 using UnityEngine;
 
@@ -24,6 +24,7 @@ public class Ally_healthController : MonoBehaviour {
 			if(Input.GetKeyDown("return")){
 		      nivel = Application.loadedLevelName;	
 		      Application.LoadLevel(nivel);
+		      Time.timeScale = 1;
 			}	
 		}
 	}

@@ -38,6 +38,16 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void ShootingTheAllyFailsTheLevelAndReturnRestartsIt()
+	{
+		Host.Start("Nivel2");
+		Host.Do("wait 650", "axis Mouse X -1", "axis Mouse X 0");
+		Assert.Contains("texture aliado_caido", Host.Do("button Fire1"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.Contains("== Nivel2 t=0.12", Host.Do("key return", "wait 5"));
+	}
+
+	[Fact]
 	public void TheCountdownFailsTheLevelAndReturnRestarts()
 	{
 		Host.Start("Nivel1");
