@@ -33,7 +33,9 @@ public class LevelTests
 	{
 		Host.Start("Nivel1");
 		Transform ally = GameObject.FindWithTag("Ally").transform;
-		Assert.Contains("log: entro a la funcion Die", Host.Do("wait 600"));
+		string frames = Host.Do("wait 600");
+		Assert.Contains("log: entro a la funcion Die", frames);
+		Assert.Contains("text \"20.0ms 50.00FPS\"", frames);
 		Assert.InRange(ally.position.z, 19, 21);
 	}
 

@@ -21,6 +21,7 @@ public class PlayerTests
 		Host.Start("Nivel1");
 		Host.Do("axis Vertical 1", "wait 50");
 		Assert.InRange(Player.transform.position.z, 2.8f, 3.2f);
+		Assert.StartsWith("paso", Player.GetComponent<SoundEffectController>().footAudioSource.lastOneShot.name);
 		Host.Do("buttondown Run", "wait 50");
 		Assert.InRange(Player.transform.position.z, 8.6f, 9.4f);
 		EnergyController energy = Player.GetComponent<EnergyController>();
