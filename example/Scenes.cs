@@ -6,6 +6,7 @@
  * of enemy and their objectives; Nivel1 adds a landing soldier and Nivel3 a warehouse to burn.
  */
 using System;
+using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
 
@@ -172,11 +173,12 @@ public static class Scenes
 		// Nivel1 marks its arrival as objective 0; the other levels watch health and ammo instead,
 		// and Nivel3 has the warehouse to burn as objective 2
 		Panel_Objectivos objetivos = Add<Panel_Objectivos>(Obj("Objetivos"), p => {
-			p.description = new[] { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion", "Incendiar el almacen", "Recuperar los documentos" };
-			if (n != 3) p.description = new[] { p.description[0], p.description[1], p.description[3] };
-			int count = p.description.Length;
-			p.secundario = new bool[count]; p.visibilidad = new bool[count]; p.cumplido = new bool[count];
-			for (int i = 0; i < count; i++) p.visibilidad[i] = true;
+			List<string> description = new List<string> { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion" };
+			if (n == 3) description.Add("Incendiar el almacen");
+			description.Add("Recuperar los documentos");
+			p.description = description.ToArray();
+			p.secundario = new bool[description.Count]; p.visibilidad = new bool[description.Count]; p.cumplido = new bool[description.Count];
+			Array.Fill(p.visibilidad, true);
 			p.background = Tex("objetivos_background", 400, 200); p.enable = Tex("objetivo_cumplido", 16, 16); p.disable = Tex("objetivo_pendiente", 16, 16);
 			p.mySkin = new GUISkin(); p.clip = Clip("objetivo");
 		});
