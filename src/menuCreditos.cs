@@ -65,11 +65,16 @@ public class MenuCreditos : MonoBehaviour {
 	private void OnGUI() {
 		Event keyPressed = Event.current;
 		
-		// Both keys act on every key-down, without the release flags that the other screens check.
+		// Both keys act on key-down and clear their release flag first, as the other screens do,
+		// so that the key's release does not act again on the screen that is shown next.
 		if(keyPressed.type == EventType.KeyDown) {
 			switch( keyPressed.keyCode ) {
 				case KeyCode.Return:
+					menu.releaseReturn = false;
+					ButtonAction("Atras");
+					break;
 				case KeyCode.Escape:
+					menu.releaseEscape = false;
 					ButtonAction("Atras");
 					break;
 			}

@@ -49,7 +49,7 @@ public class MainMenuTests
 		Assert.Contains("== MainMenu", Host.Do("click 510 510"));
 		Assert.Contains("cargar_cargar_focus", Host.Do("click 120 185"));
 		Assert.Contains("== Loading_Nivel2", Host.Do("click 510 510"));
-		Assert.Contains("== Nivel2", Host.Do("wait 5"));
+		Assert.Contains("== Nivel2", Host.Do("wait 110"));
 	}
 
 	[Fact]
@@ -62,5 +62,27 @@ public class MainMenuTests
 		Assert.Contains("texture mirar", Host.Do("click 310 310", "click 310 310", "click 30 260"));
 		Host.Start("MainMenu");
 		Assert.Contains("video creditos_video", Host.Do("click 310 360"));
+	}
+
+	[Fact]
+	public void ReturnOrEscapeOnTheCreditsLeaveForTheMainScreenAndStayThere()
+	{
+		foreach (string key in new[] { "return", "escape" })
+		{
+			Host.Start("MainMenu");
+			string back = Host.Do("click 310 360", "key " + key, "wait 5");
+			Assert.Contains("texture menu_background", back.Substring(back.LastIndexOf("== ")));
+			Assert.DoesNotContain("texture perfil1", back);
+			Assert.DoesNotContain("texture exit_popup", back);
+		}
+	}
+
+	[Fact]
+	public void TheLoadingScreenMovesItsDotUntilTheLevelIsLoaded()
+	{
+		Assert.Contains("texture point_lit (455, 510", Host.Start("Loading_Nivel3"));
+		Assert.Contains("texture point_lit (464, 510", Host.Do("wait 25"));
+		Assert.Contains("texture point_lit (473, 510", Host.Do("wait 25"));
+		Assert.Contains("== Nivel3", Host.Do("wait 50"));
 	}
 }

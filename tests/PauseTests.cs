@@ -45,7 +45,7 @@ public class PauseTests
 	{
 		Host.Start("Nivel1", Host.Record);
 		Assert.Contains("== Loading_Nivel2", Host.Do("key escape", "click 310 260", "click 120 155", "click 510 510"));
-		Assert.Contains("== Nivel2", Host.Do("wait 5"));
+		Assert.Contains("== Nivel2", Host.Do("wait 110"));
 		int[] player = new int[1];
 		GameObject.FindWithTag("GameControl").SendMessage("GetSelected2", player);
 		Assert.Equal(2, player[0]);

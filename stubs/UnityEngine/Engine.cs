@@ -3,9 +3,9 @@
  * engine's API but the plain, deterministic loop that the game's code needs to run under dotnet.
  * A host (the example, a test) sets sceneBuilder, loads a first level and calls Step once per
  * frame: Start once, Update, coroutines, LateUpdate, trigger checks, OnGUI once per queued GUI
- * event plus a repaint, then any level load that the game asked for. What the repaint draws is
- * kept in screen and what is logged in messages. Time, Application, Screen, Debug and
- * QualitySettings are here too.
+ * event plus a repaint, then any level load that the game asked for (a background load once its
+ * time has passed). What the repaint draws is kept in screen and what is logged in messages. Time,
+ * Application, Screen, Debug and QualitySettings are here too.
  */
 using System;
 using System.Collections;
@@ -20,6 +20,9 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds of game time per frame at timeScale 1.</summary>
 		public const float frameStep = 0.02f;
+
+		/// <summary>Seconds of game time that a background level load takes.</summary>
+		public const float loadTime = 2f;
 
 		/// <summary>Given a level name, returns the code that builds that level's objects, or null
 		/// when the host has no such level.</summary>
@@ -90,12 +93,12 @@ namespace UnityEngine
 			DrawGUI();
 			FlushDestroy();
 			Input.EndFrame();
-			if (pendingAsync != null)
+			if (pendingAsync != null && Time.frameCount >= pendingAsync.doneFrame)
 			{
 				AsyncOperation op = pendingAsync;
 				pendingAsync = null;
-				if (op.started) { DoLoad(op.level); op.isDone = true; }
-				else { op.started = true; pendingAsync = op; }
+				DoLoad(op.level);
+				op.isDone = true;
 			}
 			if (pendingLevel != null) DoLoad(pendingLevel);
 		}
@@ -104,7 +107,7 @@ namespace UnityEngine
 
 		internal static AsyncOperation RequestLevelAsync(string name)
 		{
-			pendingAsync = new AsyncOperation { level = name };
+			pendingAsync = new AsyncOperation { level = name, doneFrame = Time.frameCount + (int)(loadTime / frameStep) };
 			return pendingAsync;
 		}
 
@@ -461,7 +464,7 @@ namespace UnityEngine
 	public class AsyncOperation
 	{
 		internal string level;
-		internal bool started;
+		internal int doneFrame;
 		public bool isDone;
 	}
 
@@ -500,7 +503,8 @@ namespace UnityEngine
 		/// <summary>The level is loaded by the host at the end of the current frame.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 
-		/// <summary>The level is loaded at the end of the next frame; isDone is then true.</summary>
+		/// <summary>The level loads in the background while the current one runs: it is loaded at
+		/// the end of the frame that ends loadTime after the call; isDone is then true.</summary>
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLevelAsync(name); }
 
 		public static void Quit() { Engine.quitRequested = true; }
