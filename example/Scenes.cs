@@ -170,14 +170,19 @@ public static class Scenes
 		GameObject levelController = Obj("LevelController", null, "LevelController");
 		Add<LevelController5>(levelController);
 
-		// Nivel1 marks its arrival as objective 0; the other levels watch health and ammo instead,
-		// and Nivel3 has the warehouse to burn as objective 2
+		// Each level's list follows the indices that its scripts mark: Game_Control_5 the kill (1;
+		// 0 and 1 in Nivel4; 2 in Nivel5), Final_Nivel the arrival (0) in Nivel1, Final_Nivel1 the
+		// exit (2) in Nivel2, Damage_Fire_3 the warehouse (2) in Nivel3, and Objetive_controller
+		// the health kit (0) and ammunition (1) in Nivel5
+		string[][] lists = {
+			new[] { "Llegar al punto de encuentro", "Abatir a los enemigos", "Recuperar los documentos" },
+			new[] { "Recuperar los documentos", "Abatir a los enemigos", "Llegar a la salida" },
+			new[] { "Recuperar los documentos", "Abatir a los enemigos", "Incendiar el almacen" },
+			new[] { "Abatir a los enemigos", "Asegurar la zona", "Recuperar los documentos" },
+			new[] { "Encontrar un botiquin", "Conseguir municion", "Abatir a los enemigos", "Recuperar los documentos" } };
 		Panel_Objectivos objetivos = Add<Panel_Objectivos>(Obj("Objetivos"), p => {
-			List<string> description = new List<string> { n == 1 ? "Llegar al punto de encuentro" : "Encontrar un botiquin", n == 1 ? "Abatir a los enemigos" : "Conseguir municion" };
-			if (n == 3) description.Add("Incendiar el almacen");
-			description.Add("Recuperar los documentos");
-			p.description = description.ToArray();
-			p.secundario = new bool[description.Count]; p.visibilidad = new bool[description.Count]; p.cumplido = new bool[description.Count];
+			p.description = lists[n - 1];
+			p.secundario = new bool[p.description.Length]; p.visibilidad = new bool[p.description.Length]; p.cumplido = new bool[p.description.Length];
 			Array.Fill(p.visibilidad, true);
 			p.background = Tex("objetivos_background", 400, 200); p.enable = Tex("objetivo_cumplido", 16, 16); p.disable = Tex("objetivo_pendiente", 16, 16);
 			p.mySkin = new GUISkin(); p.clip = Clip("objetivo");
@@ -188,7 +193,7 @@ public static class Scenes
 		string next = n < 5 ? "Loading_Nivel" + (n + 1) : "MainMenu";
 
 		Game_Control_5 g5 = Add<Game_Control_5>(Obj("Game_Control_5"), g => { g.cantidad_Enemigos = 1; g.levelName = next; g.objetivos = objetivos; });
-		if (n != 1) Add<Objetive_controller>(Obj("Objetive_controller"), o => { o.objetivos = objetivos; });
+		if (n == 5) Add<Objetive_controller>(Obj("Objetive_controller"), o => { o.objetivos = objetivos; });
 		Add<GameControl_1>(Obj("GameControl_1"), g => { g.minutos = 3; g.wash_background = Tex("wash"); g.failed = Tex("mision_fallida"); g.mySkin = new GUISkin(); g.mySkin2 = new GUISkin(); });
 
 		// Salida del nivel, una distinta en cada nivel, y aviso de los límites
@@ -198,7 +203,7 @@ public static class Scenes
 		if (n == 1) Add<Final_Nivel>(exit, f => { f.centerObject = exit.transform; f.radio = 5; f.endLevel = true; f.menssage_Alert = alert; f.levelName = next; f.objetivo = objetivos; });
 		if (n == 2) Add<Final_Nivel1>(exit, f => { f.centerObject = exit.transform; f.radio = 5; f.endLevel = true; f.menssage_Alert = alert; f.levelName = next; f.objetivo = objetivos; });
 		if (n == 3) Add<Final_Nivel2>(exit, f => { f.radio = 5; f.endLevel = true; f.levelName = next; f.objetivo = objetivos; });
-		if (n == 4) Add<Paso_Nivel_Intermedio>(exit, f => { f.radio = 5; f.endLevel = true; f.levelName = next; f.objetivos = objetivos; f.cantObjeChek = 2; });
+		if (n == 4) Add<Paso_Nivel_Intermedio>(exit, f => { f.radio = 5; f.endLevel = true; f.levelName = next; f.objetivos = objetivos; f.cantObjeChek = 1; });
 		if (n == 5) Add<Change_Level_3>(exit, f => { f.radio = 5; f.levelName = next; f.objetivo = objetivos; });
 		Transform boundary = Obj("Limite").transform;
 		boundary.position = new Vector3(0, 0, -100);
@@ -213,7 +218,7 @@ public static class Scenes
 		Pickup("Thompson_pickup", PickupObject.Type.weapon, 3, 30, new Vector3(20, 0, 0));
 		Pickup("Colt45_municion", PickupObject.Type.ammo, 1, 8, new Vector3(30, 0, 0));
 		Pickup("Botiquin", PickupObject.Type.health, 0, 50, new Vector3(40, 0, 0));
-		int documentos = objetivos.description.Length - 1;
+		int documentos = Array.IndexOf(objetivos.description, "Recuperar los documentos");
 		Add<Objetivos_Radar>(Pickup("Documentos", PickupObject.Type.objective, documentos, 0, new Vector3(50, 0, 0)), r => { r.numeroObjetivo = documentos + 1; r.objetivos = objetivos; });
 		Pickup("Granada_pickup", PickupObject.Type.weapon, 4, 3, new Vector3(60, 0, 0));
 

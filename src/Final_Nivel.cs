@@ -94,8 +94,10 @@ public class Final_Nivel : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(player != null){
-		    // dist is only recomputed in the else branch, so once inside the radius it keeps that
-		    // value. A dist of exactly 0 counts as outside and is measured again.
+		    // dist is measured every frame before the radius test. A dist of exactly 0 counts as
+		    // outside.
+		    playerPos = player.transform.position;
+		    dist = Vector3.Distance(centerObjectPos, playerPos);
 		    if(dist <= this.radio && dist >0.0f){
 				if(Application.loadedLevelName == "Nivel1"){
 					if(objetivo.CantObjetivoCumplido() == 2){
@@ -113,9 +115,6 @@ public class Final_Nivel : MonoBehaviour {
 					Load();
 				}
 			}else{
-				playerPos = player.transform.position;
-	
-				dist = Vector3.Distance(centerObjectPos, playerPos);
 				faltan = false;
 			}
 	    }else{

@@ -71,7 +71,37 @@ public class LevelTests
 	{
 		Host.Start("Nivel1");
 		Host.Do("button Fire1", "wait 150", "axis Horizontal 1", "wait 850", "axis Horizontal -1", "wait 850", "axis Horizontal 0");
-		Assert.Contains("== Nivel2", Host.Do("axis Vertical 1", "wait 3300"));
+		Assert.Contains("== Loading_Nivel2", Host.Do("axis Vertical 1", "wait 3300"));
+	}
+
+	[Fact]
+	public void TheFirstExitWarnsOnlyWhileThePlayerIsWithinItsRadius()
+	{
+		Host.Start("Nivel1");
+		Assert.Contains("texture faltan_objetivos", Host.Do("button Fire1", "wait 150", "axis Vertical 1", "wait 3300", "axis Vertical 0", "wait 20", "wait 20", "wait 20", "wait 20"));
+		Assert.DoesNotContain("texture faltan_objetivos", Host.Do("axis Vertical -1", "wait 100", "axis Vertical 0", "wait 20", "wait 20", "wait 20", "wait 20"));
+		string taken = Host.Do("axis Vertical -1", "wait 3200", "axis Vertical 0", "axis Horizontal 1", "wait 850");
+		Assert.False(Host.Exists("Documentos"));
+		Assert.DoesNotContain("Loading_Nivel2", taken);
+	}
+
+	[Fact]
+	public void KillingTheEnemyTicksItsObjective()
+	{
+		Host.Start("Nivel2");
+		string killed = Host.Do("button Fire1", "wait 200");
+		Assert.Contains("label \"Abatir a los enemigos\" (590, 61", killed);
+		Assert.Contains("texture objetivo_cumplido (570, 63", killed);
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(-1)]
+	public void TheFourthExitOpensOnceTheDocumentsAreTaken(int side)
+	{
+		Host.Start("Nivel4");
+		string frames = Host.Do("axis Horizontal " + side, "wait 850", "axis Horizontal 0", "axis Vertical 1", "wait 3300", "axis Vertical 0", "axis Horizontal " + -side, "wait 850");
+		Assert.Equal(side == 1, frames.Contains("== Loading_Nivel5"));
 	}
 
 	[Fact]
@@ -87,7 +117,7 @@ public class LevelTests
 	[Fact]
 	public void TheHealthKitCompletesItsObjective()
 	{
-		Host.Start("Nivel2");
+		Host.Start("Nivel5");
 		Host.Do("axis Horizontal 1", "wait 700");
 		Assert.True(Host.Get<Panel_Objectivos>().cumplido[0]);
 	}
@@ -127,7 +157,7 @@ public class LevelTests
 	{
 		Host.Start("Nivel2");
 		Assert.Equal("Documentos", GameObject.FindWithTag("Objective").name);
-		Host.Get<Panel_Objectivos>().ObjetivoCumplido(2);
+		Host.Get<Panel_Objectivos>().ObjetivoCumplido(0);
 		Host.Do("wait 1");
 		Assert.Null(GameObject.FindWithTag("Objective"));
 	}
