@@ -236,6 +236,7 @@ public static class Scenes
 		ally.transform.position = new Vector3(-5, 0, 0);
 		Add<CharacterController>(ally);
 		Add<Animation>(Obj("Modelo", ally.transform));
+		Add<BlobShadowController>(Obj("Sombra", ally.transform));
 		Add<AnimationController>(ally);
 		Add<AiLocomotion>(ally);
 		Add<Ally_healthController>(ally, a => a.failed = Tex("aliado_caido"));
@@ -249,9 +250,10 @@ public static class Scenes
 		if (n == 1) Landing();
 		if (n == 3) Warehouse(objetivos, player.GetComponentInChildren<WeaponList>());
 
-		GameObject ambiente = Obj("Ambiente");
+		GameObject ambiente = Obj("Ambiente", null, "Parche");
 		Add<AudioSource>(ambiente, a => { a.clip = Clip("ambiente"); a.Play(); });
 		Add<Stop_Sound>(ambiente);
+		Add<Parche>(Obj("Parche"));
 		Add<ShowFPS>(Obj("ShowFPS"));
 		PauseMenu();
 	}
@@ -315,6 +317,7 @@ public static class Scenes
 		Add<CharacterController>(enemy);
 		Add<AudioSource>(enemy);
 		Add<Animation>(Obj("Modelo", enemy.transform));
+		Add<BlobShadowController>(Obj("Sombra", enemy.transform));
 		Add<AiLocomotion>(enemy);
 		Transform gun = Obj(n == 5 ? "MachineGun" : "SpringfieldEnemy", enemy.transform).transform;
 		gun.localPosition = new Vector3(0, 1, 1);

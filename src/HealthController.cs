@@ -3,8 +3,8 @@
  * never below 0; at 0 the player dies: movement stops and the death camera is activated, whose
  * DeadCamera runs the blur, the fade and the failure screen. Entering a pickup's trigger uses it:
  * a weapon or ammo goes to WeaponList, a health kit heals up to maxHealth and an objective is
- * completed on the objectives panel. A used pickup is removed; ammo for a weapon the player lacks
- * leaves it where it is.
+ * completed on the objectives panel. A used pickup is removed and its message shown for two
+ * seconds; ammo for a weapon the player lacks leaves it where it is.
  */
 using UnityEngine;
 
@@ -17,6 +17,8 @@ public class HealthController : MonoBehaviour {
 	public Panel_Objectivos objetivos;
 	
 	private WeaponList weapons;
+	private Texture message;
+	private float messageTime;
 	
 	void Awake() {
 		weapons = GetComponentInChildren<WeaponList>();
@@ -54,6 +56,14 @@ public class HealthController : MonoBehaviour {
 				objetivos.ObjetivoCumplido(pickup.id);
 				break;
 		}
+		message = pickup.message;
+		messageTime = Time.time;
 		Destroy(other.gameObject);
+	}
+	
+	void OnGUI() {
+		if (message != null && Time.time < messageTime + 2) {
+			GUI.DrawTexture(new Rect((Screen.width - message.width)/2, Screen.height - 100 - message.height, message.width, message.height), message);
+		}
 	}
 }

@@ -1,5 +1,6 @@
 /*
  * Pauses this object's AudioSource while timeScale is zero, and calls Play once when time resumes.
+ * StopSound, sent by Parche when the player dies, stops it.
  */
 using UnityEngine;
 
@@ -22,5 +23,9 @@ public class Stop_Sound : MonoBehaviour {
 				sound = false;
 			}
 		}
+	}
+	
+	void StopSound(){
+		audio.Stop();
 	}
 }

@@ -94,4 +94,44 @@ public class PlayerTests
 		Assert.Contains("texture mision_fallida", death);
 		Assert.Contains("health=60", Host.Do("key return", "wait 5"));
 	}
+
+	[Fact]
+	public void AWeaponsRoundsShowAtOnceAfterASwitchOrAPickup()
+	{
+		Host.Start("Nivel1");
+		string colt = Host.Do("button Secondary");
+		Assert.Equal(8, Rounds(colt, "bala_colt45"));
+		Assert.Contains("label \"5\"", colt);
+		Assert.Equal(15, Rounds(Host.Do("axis Horizontal 1", "wait 350"), "bala_thompson"));
+	}
+
+	[Fact]
+	public void ATakenPickupShowsItsMessageForTwoSeconds()
+	{
+		Host.Start("Nivel1");
+		Assert.Contains("texture Thompson_pickup_mensaje", Host.Do("axis Horizontal 1", "wait 333"));
+		Host.Do("axis Horizontal 0");
+		Assert.DoesNotContain("Thompson_pickup_mensaje", Host.Do("wait 100"));
+	}
+
+	[Fact]
+	public void DeathStopsTheAmbientSound()
+	{
+		Host.Start("Nivel1");
+		AudioSource ambient = Host.Get<Stop_Sound>().audio;
+		Assert.True(ambient.isPlaying);
+		Host.Do("axis Vertical 1", "wait 700");
+		Assert.Equal(0, Player.GetComponent<HealthController>().health);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(ambient.isPlaying);
+	}
+
+	[Fact]
+	public void TheAllysBlobShadowStandsAboveIt()
+	{
+		Host.Start("Nivel1");
+		Transform ally = GameObject.FindWithTag("Ally").transform;
+		Host.Do("wait 600");
+		Assert.Equal(ally.position + Vector3.up * 8.246965f, ally.GetComponentInChildren<BlobShadowController>().transform.position);
+	}
 }

@@ -2,10 +2,11 @@
  * Stand-in for the host engine's player loop, which the real engine hides: it is not part of the
  * engine's API but the plain, deterministic loop that the game's code needs to run under dotnet.
  * A host (the example, a test) sets sceneBuilder, loads a first level and calls Step once per
- * frame: Start once, Update, coroutines, LateUpdate, trigger checks, OnGUI once per queued GUI
- * event plus a repaint, then any level load that the game asked for (a background load once its
- * time has passed). What the repaint draws is kept in screen and what is logged in messages. Time,
- * Application, Screen, Debug and QualitySettings are here too.
+ * frame: Start once (again before LateUpdate and OnGUI for what the frame activated or created),
+ * Update, coroutines, LateUpdate, trigger checks, OnGUI once per queued GUI event plus a repaint,
+ * then any level load that the game asked for (a background load once its time has passed). What
+ * the repaint draws is kept in screen and what is logged in messages. Time, Application, Screen,
+ * Debug and QualitySettings are here too.
  */
 using System;
 using System.Collections;
@@ -77,19 +78,15 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.Advance();
-			foreach (MonoBehaviour b in Behaviours())
-			{
-				if (b.started || !b.enabled) continue;
-				b.started = true;
-				object result = Call(b, "Start", null, false);
-				if (result is IEnumerator routine) b.StartCoroutine(routine);
-			}
+			StartNew();
 			Phase("Update");
 			ResumeCoroutines();
 			FlushDestroy();
+			StartNew();
 			Phase("LateUpdate");
 			CheckTriggers();
 			FlushDestroy();
+			StartNew();
 			DrawGUI();
 			FlushDestroy();
 			Input.EndFrame();
@@ -101,6 +98,19 @@ namespace UnityEngine
 				op.isDone = true;
 			}
 			if (pendingLevel != null) DoLoad(pendingLevel);
+		}
+
+		/// <summary>Runs Start on the behaviours not yet started: at the top of the frame, and for
+		/// those activated or created during the frame, before LateUpdate and OnGUI.</summary>
+		private static void StartNew()
+		{
+			foreach (MonoBehaviour b in Behaviours())
+			{
+				if (b.started || !b.enabled) continue;
+				b.started = true;
+				object result = Call(b, "Start", null, false);
+				if (result is IEnumerator routine) b.StartCoroutine(routine);
+			}
 		}
 
 		internal static void RequestLevel(string name) { pendingLevel = name; }
