@@ -6,7 +6,6 @@
  * of enemy and their objectives; Nivel1 adds a landing soldier and Nivel3 a warehouse to burn.
  */
 using System;
-using System.Collections.Generic;
 using Pathfinding;
 using UnityEngine;
 
