@@ -367,7 +367,7 @@ public static class Scenes
 			Weapon<GrenadeLob>(holder, 4, "Complementary", false, w => { w._projectile = Projectile("Granada"); w._totalGrenade = 3; }),
 			Weapon<CoctelMolotov>(holder, 5, "Complementary", false, w => { w._projectile = Projectile("Molotov"); w._totalMolotov = 3; w._flame = Obj("Llama", w.transform); }) };
 		list[0].equiped = list[1].equiped = list[5].equiped = true;
-		Add<WeaponList>(holder, w => { w.list = list; w.pos_p = 0; w.pos_s = 1; w.pos_c = 5; w.pos_a = 0; });
+		Add<WeaponList>(holder, w => { w.list = list; w.pos_p = 0; w.pos_s = 1; w.pos_c = 5; });
 		Add<PlayerWeapons>(holder, p => {
 			p.frameSpringfield = Tex("marco_springfield", 120, 60); p.ammoSpringfield = Tex("bala_springfield", 10, 4); p.zoomSpringfield = Tex("mira_springfield");
 			p.frameColt45 = Tex("marco_colt45", 120, 60); p.ammoColt45 = Tex("bala_colt45", 10, 4);

@@ -78,13 +78,13 @@ public class AiBehave : MonoBehaviour {
 	
 	/// <summary>
 	/// Compares the angle with half of fov, so with fov 60 a target counts when it is less than 30
-	/// degrees to either side of forward.
+	/// degrees to either side of forward and nearer than sightDist.
 	/// </summary>
 	private bool InSight(Transform target){
 			Vector3 targetDir = target.position - transform.position;
 			float angle = Vector3.Angle(targetDir, transform.forward);
 			
-			if(angle<fov/2){
+			if(angle<fov/2 && targetDir.magnitude < sightDist){
 				return true;
 			}
 			return false;

@@ -110,6 +110,10 @@ public class AiLocomotion : MonoBehaviour {
 	private bool align;
 	private bool goTo;
 	private bool searching;
+	/// <summary>
+	/// rotationSpeed from before the running search, put back when the search ends or is stopped.
+	/// </summary>
+	private float tempRotate;
 	
 	/// <summary>
 	/// For "Enemy" moves, the distance from position at which Going ends the move early.
@@ -135,10 +139,14 @@ public class AiLocomotion : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Path result from the Seeker. For "Enemy" targets the next repath is scheduled before the
-	/// error check, so a failed search is still retried.
+	/// Path result from the Seeker. A result that arrives after Stop is dropped. For "Enemy"
+	/// targets the next repath is scheduled before the error check, so a failed search is still
+	/// retried.
 	/// </summary>
 	public void OnPathComplete (Path p) {
+		if (!canSearch) {
+			return;
+		}
 		if (targetType == "Enemy") {
 			StartCoroutine (WaitToRepath());
 		}
@@ -168,8 +176,8 @@ public class AiLocomotion : MonoBehaviour {
 				break;
 			}
 		}
-		// Re-enables movement and searching that Stop may have cleared; setting going hands the
-		// character to Going from the next Update.
+		// Re-enables movement that Stop may have cleared; setting going hands the character to
+		// Going from the next Update.
 		Resume();
 		going = true;
 	} 
@@ -303,6 +311,9 @@ public class AiLocomotion : MonoBehaviour {
 	
 	public void StopSearch(){
 		print("stop search");
+		if (searching) {
+			rotationSpeed = tempRotate;
+		}
 		searching = false;
 		StopCoroutine ("SearchOnPlace");
 		rotate = false;
@@ -312,11 +323,11 @@ public class AiLocomotion : MonoBehaviour {
 	/// Turns toward one point, waits 3 s, turns toward a second point, waits 3 s, then calls back.
 	/// Both points are fixed world-space offsets from the start position, +3 x and +5.2 z and then
 	/// -3 x and +5.2 z, whatever the character's facing. Rotation runs at speed 1 during the search
-	/// and the previous value is restored at the end.
+	/// and the previous value is restored at the end, or by StopSearch when the search is cut short.
 	/// </summary>
 	public IEnumerator SearchOnPlace(){
 		searching = true;
-		float tempRotate = rotationSpeed;
+		tempRotate = rotationSpeed;
 		rotationSpeed = 1;
 		
 		Vector3 point =  tr.position;
@@ -407,15 +418,15 @@ public class AiLocomotion : MonoBehaviour {
 		while ((currentPosition - tr.position).sqrMagnitude < pickNextWaypointDistance*pickNextWaypointDistance){
 			pathIndex++;
 			
-			// Running past the last point ends the move either way; the closer case returns at
-			// once, while the other breaks out and still moves the character this frame.
+			// Running past the last point ends the move only within the targetReached radius;
+			// otherwise the character keeps walking toward the last point.
 			if (pathIndex >= path.Length) {
 				float dist = (currentPosition-tr.position).sqrMagnitude;
 				if (dist < pickNextWaypointDistance*targetReached*(pickNextWaypointDistance*targetReached)) {
 					ReachedEndOfPath();
 					return;
 				} else {
-					ReachedEndOfPath();
+					pathIndex--;
 					break;
 				}
 			}

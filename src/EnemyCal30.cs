@@ -80,8 +80,8 @@ public class EnemyCal30 : MonoBehaviour {
 	void Update ()
 	{
 		// Without a target, each frame tries again to find the Player-tagged object, so a player
-		// that appears later is still picked up.
-		if (target != null) {
+		// that appears later is still picked up; a dead enemy counts down either way.
+		if (target != null || dead) {
 			// A dead enemy only silences its audio and counts down.
 			if (dead) {
 				if (audio.isPlaying){
@@ -133,7 +133,7 @@ public class EnemyCal30 : MonoBehaviour {
 	private void ApplyDamage(float damage) {
 		health -= damage;
 		health = Mathf.Clamp(health,0,maxHealth);
-		if (health == 0) {
+		if (health == 0 && !dead) {
 			Die();
 			g5.Decrementar_Enemigo();
 		}
@@ -279,16 +279,19 @@ public class EnemyCal30 : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps the current sightDist in tempSightDist so IncreasingVision can restore it.
+	/// Keeps the current sightDist in tempSightDist so IncreasingVision can restore it; tempSightDist
+	/// is 0 while vision is not cut, so a second cut keeps the first value and a restore without a
+	/// cut changes nothing.
 	/// </summary>
 	public void DecreaseVision (){
-		tempSightDist = sightDist;
+		if (tempSightDist == 0) tempSightDist = sightDist;
 		sightDist = 2;
 		print("disminuyo vision");
 	}
 
 	public void IncreasingVision (){
-		sightDist = tempSightDist;
+		if (tempSightDist != 0) sightDist = tempSightDist;
+		tempSightDist = 0;
 		print("normalizo vision");
 	}
 }

@@ -79,10 +79,10 @@ public class Final_Nivel : MonoBehaviour {
 			
 			GameObject obj = GameObject.FindWithTag("GameControl");
 			
-			if(!endLevel){
+			if(player != null && !endLevel){
 				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
-			}else{
+			}else if(player != null){
 				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 		}
@@ -94,9 +94,10 @@ public class Final_Nivel : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(player != null){
-		    // dist is measured every frame before the radius test. A dist of exactly 0 counts as
-		    // outside.
+		    // dist is measured every frame before the radius test, from this object's position. A
+		    // dist of exactly 0 counts as outside.
 		    playerPos = player.transform.position;
+		    centerObjectPos = gameObject.transform.position;
 		    dist = Vector3.Distance(centerObjectPos, playerPos);
 		    if(dist <= this.radio && dist >0.0f){
 				if(Application.loadedLevelName == "Nivel1"){
@@ -119,15 +120,15 @@ public class Final_Nivel : MonoBehaviour {
 			}
 	    }else{
 		// Runs when the player was not found or is gone, repeating the GameControl registration
-		// done in Awake.
+		// done in Awake once a player is found.
 		player = GameObject.FindWithTag("Player");
 			
 			GameObject obj = GameObject.FindWithTag("GameControl");
 			
-			if(!endLevel){
+			if(player != null && !endLevel){
 				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
-			}else{
+			}else if(player != null){
 				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 	      }

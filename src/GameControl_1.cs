@@ -52,7 +52,8 @@ public class GameControl_1 : MonoBehaviour
 
         }
 
-        if (segundos == 0 && minutos > 0)
+        // A minute ends after its :00 second is shown, so 2:00 is followed by 1:59.
+        if (segundos < 0 && minutos > 0)
         {
             segundos = 59;
             minutos--;

@@ -40,8 +40,8 @@ public class Paso_Nivel_Intermedio : MonoBehaviour {
 	void Update () {
 		if(player != null)
 		{
-			// The distance is only refreshed while this count matches, so the first frame after it
-			// matches tests the distance last computed.
+			// The distance is measured every frame, so the exit tests where the player is now.
+			dist = Vector3.Distance(centerObjectPos, player.transform.position);
 			if(objetivos.CantObjetivoCumplido() ==  cantObjeChek)
 			{
 				if(dist <= radio)

@@ -128,10 +128,10 @@ public class StaticEnemy : MonoBehaviour
 
     void Update()
     {
-        if(target != null)
+        if(target != null || dead)
         {
-            // After death only the countdown runs, so with deadTime 10 the object is destroyed
-            // about 10 seconds after Die.
+            // After death only the countdown runs, with or without a player, so with deadTime 10
+            // the object is destroyed about 10 seconds after Die.
             if(dead)
             {                
                 deadTime -= Time.deltaTime;
@@ -292,6 +292,8 @@ public class StaticEnemy : MonoBehaviour
         // Time.time minus this value is negative, so Update stops calling Patrol until
         // LocomotionComplete records the arrival.
         lastPatrolTime = 99999.0f;
+		// With fewer than two points there is no leg to walk, so the soldier keeps its place.
+		if (patrolPoints.Length < 2) return;
 		
 		// Bounces between the ends of the array: with three points posPoint goes 0, 1, 2, 1, 0, 1,
 		// and the first leg from index 0 heads to point 1.
@@ -316,7 +318,7 @@ public class StaticEnemy : MonoBehaviour
         // 50 damage melee hits need two.
         health -= damage;
         health = Mathf.Clamp(health, 0, maxHealth);
-        if(health == 0)
+        if(health == 0 && !dead)
         {
 			Die();
 			
@@ -585,9 +587,9 @@ public class StaticEnemy : MonoBehaviour
 	
 	public void DecreaseVision() {
 
-		// Saves the value that IncreasingVision restores; a second call before that restore would
-		// save 2.
-		tempSightDist = sightDist;
+		// Saves the value that IncreasingVision restores; tempSightDist is 0 while vision is not
+		// cut, so a second call before that restore keeps the first value.
+		if(tempSightDist == 0) tempSightDist = sightDist;
 
 		sightDist = 2;
 
@@ -596,7 +598,8 @@ public class StaticEnemy : MonoBehaviour
 
 	public void IncreasingVision() {
 
-		sightDist = tempSightDist;
+		if(tempSightDist != 0) sightDist = tempSightDist;
+		tempSightDist = 0;
 
 		print ("normalizo vision");
 	}

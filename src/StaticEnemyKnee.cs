@@ -82,7 +82,8 @@ public class StaticEnemyKnee : MonoBehaviour
 
     void Update()
     {
-        if(target != null)
+        // A dead soldier counts down even with no player left.
+        if(target != null || dead)
         {
             if(dead)
             {
@@ -136,7 +137,7 @@ public class StaticEnemyKnee : MonoBehaviour
         health = Mathf.Clamp(health, 0, maxHealth);
         // Each hit turns the soldier toward the player before the death check.
         InPain();
-        if(health == 0)
+        if(health == 0 && !dead)
         {
             Die();
             g5.Decrementar_Enemigo();
@@ -325,8 +326,9 @@ public class StaticEnemyKnee : MonoBehaviour
     }	
 	public void DecreaseVision() {
 		
-		// Saves the value that IncreasingVision restores; two cuts in a row would save 2.
-		tempSightDist = sightDist;
+		// Saves the value that IncreasingVision restores; tempSightDist is 0 while vision is not
+		// cut, so a second cut keeps the first value.
+		if(tempSightDist == 0) tempSightDist = sightDist;
 		
 		sightDist = 2;
 		
@@ -335,7 +337,8 @@ public class StaticEnemyKnee : MonoBehaviour
 	
 	public void IncreasingVision() {
 		
-		sightDist = tempSightDist;
+		if(tempSightDist != 0) sightDist = tempSightDist;
+		tempSightDist = 0;
 		
 		print ("normalizo vision");
 	}

@@ -81,10 +81,9 @@ public class StaticEnemyStand : MonoBehaviour
     }
 	private void Update()
 	{
-        if (this.target != null)
+        if (this.target != null || this.dead)
         {
-		// The death countdown sits inside the player check, so a dead enemy is removed only while
-		// a player exists.
+		// A dead enemy only counts down, whether or not a player exists.
 		if (this.dead)
 		{
 			if (base.audio.isPlaying)
@@ -358,18 +357,19 @@ public class StaticEnemyStand : MonoBehaviour
         }
 	}
     /// <summary>
-    /// A second call before IncreasingVision saves 2 as the backup. IncreasingVision before any
-    /// DecreaseVision sets sightDist to 0.
+    /// tempSightDist is 0 while vision is not cut, so a second call before IncreasingVision keeps
+    /// the first backup, and IncreasingVision before any DecreaseVision changes nothing.
     /// </summary>
     public void DecreaseVision()
     {
-        this.tempSightDist = this.sightDist;
+        if (this.tempSightDist == 0f) this.tempSightDist = this.sightDist;
         this.sightDist = 2f;
         MonoBehaviour.print("disminuyo vision");
     }
     public void IncreasingVision()
     {
-        this.sightDist = this.tempSightDist;
+        if (this.tempSightDist != 0f) this.sightDist = this.tempSightDist;
+        this.tempSightDist = 0f;
         MonoBehaviour.print("normalizo vision");
     }
 }

@@ -85,7 +85,7 @@ public class WeaponList : MonoBehaviour {
 					       case "Principal":
 	                       if (this.pos_p!=-1)
 						   {
-						     list[pos_a].gameObject.SetActiveRecursively(false);							 
+						     if (pos_a!=-1) list[pos_a].gameObject.SetActiveRecursively(false);
 						     pos_a=this.pos_p;
 							 category=tipo;
 						     list[pos_a].gameObject.SetActiveRecursively(true);
@@ -98,7 +98,7 @@ public class WeaponList : MonoBehaviour {
 					       case "Secondary":
 	                       if (this.pos_s!=-1)
 						   {
-						     list[pos_a].gameObject.SetActiveRecursively(false);							 
+						     if (pos_a!=-1) list[pos_a].gameObject.SetActiveRecursively(false);
 						     pos_a=this.pos_s;
 							 category=tipo;
 						     list[pos_a].gameObject.SetActiveRecursively(true);
@@ -110,7 +110,7 @@ public class WeaponList : MonoBehaviour {
 					       case "Complementary":
 	                       if (this.pos_c!=-1)
 						   {
-						     list[pos_a].gameObject.SetActiveRecursively(false);							 
+						     if (pos_a!=-1) list[pos_a].gameObject.SetActiveRecursively(false);
 						     pos_a=this.pos_c;
 							 category=tipo;
 						     list[pos_a].gameObject.SetActiveRecursively(true);
@@ -242,9 +242,9 @@ public class WeaponList : MonoBehaviour {
 	}
 	
 	void Update () {
-	 // Needs anims, which ChangeWeapon sets. Skipped while paused or while a shot, reload or
+	 // Skipped until ChangeWeapon has set anims, while paused, and while a shot, reload or
 	 // interruption is running.
-	 if (Time.timeScale != 0 && !is_fired && !is_reload && !interrupt)
+	 if (anims != null && Time.timeScale != 0 && !is_fired && !is_reload && !interrupt)
 	 {
 		if (inputController.myState==FPSInputController.State.stand)
 		{

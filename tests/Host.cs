@@ -1,6 +1,7 @@
 /*
  * Test helper: starts a scene of the example host in a fresh folder with an empty Save/Save.xml
- * (or the records given) and runs typed commands as the example does.
+ * (or the records given) and runs typed commands as the example does; a setup given runs once the
+ * scene is built and awake, before its first frame.
  */
 using System;
 using System.IO;
@@ -14,7 +15,7 @@ static class Host
 {
 	public const string Record = "<Name>Juan</Name>\n<Level>LA PLAYA</Level>\n<Date>01/01/2026</Date>\n<Player>2</Player>\n<Scene>Loading_Nivel2</Scene>\n";
 
-	public static string Start(string scene, string records = "")
+	public static string Start(string scene, string records = "", Action setup = null)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(dir, "Save"));
@@ -23,6 +24,7 @@ static class Host
 		Engine.Reset();
 		Scenes.Install();
 		Engine.LoadLevel(scene);
+		if (setup != null) setup();
 		return Program.Run("wait 1");
 	}
 

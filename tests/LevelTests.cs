@@ -20,12 +20,47 @@ public class LevelTests
 		Assert.True(Health < 60);
 	}
 
+	[Theory]
+	[InlineData(1)]
+	[InlineData(2)]
+	[InlineData(5)]
+	public void AnEnemyHitAgainAfterDeathIsCountedOnce(int level)
+	{
+		Host.Start("Nivel" + level);
+		Host.Do("button Fire1", "wait 200");
+		GameObject.FindWithTag("Enemy").SendMessage("ApplyDamage", 100f);
+		Assert.Equal(0, Host.Get<Game_Control_5>().cantidad_Enemigos);
+	}
+
 	[Fact]
 	public void TheVisionZoneShrinksAndRestoresEnemyVision()
 	{
 		Host.Start("Nivel1");
+		// A restore with no cut before it, as an enemy that came after the cut receives.
+		Host.Get<EnemyControl>().IncreasingEnemyVision();
+		Assert.Equal(50, Host.Get<StaticEnemy>().sightDist);
 		Assert.Contains("log: disminuyo vision", Host.Do("axis Horizontal -1", "wait 700"));
 		Assert.Contains("log: normalizo vision", Host.Do("axis Horizontal 1", "wait 150"));
+	}
+
+	[Fact]
+	public void AStoppedSearchOrAnEndedChaseLeavesTheEnemyAsItWas()
+	{
+		Host.Start("Nivel2");
+		AiLocomotion locomotion = Host.Get<StaticEnemyKnee>().GetComponent<AiLocomotion>();
+		locomotion.StartSearch(null);
+		locomotion.PathToTarget(new Vector3(0, 0, 70), "Spot", true, n => { }, "correr");
+		Host.Do("wait 5");
+		Assert.Equal(4, locomotion.rotationSpeed);
+
+		Host.Start("Nivel2");
+		locomotion = Host.Get<StaticEnemyKnee>().GetComponent<AiLocomotion>();
+		int calls = 0;
+		locomotion.PathToEnemy(new Vector3(0, 0, 60), true, 3, n => calls++, "correr");
+		locomotion.ReachedEndOfPath();
+		Host.Do("wait 250");
+		Assert.Equal(1, calls);
+		Assert.InRange(locomotion.transform.position.z, 79.9f, 80.1f);
 	}
 
 	[Fact]
@@ -64,6 +99,7 @@ public class LevelTests
 		Host.Start("Nivel1");
 		Assert.Contains("texture volver_a_la_zona", Host.Do("axis Vertical -1", "wait 1200"));
 		Assert.Contains("texture mision_fallida1", Host.Do("wait 450"));
+		Assert.Contains("== Nivel1 t=0.02", Host.Do("axis Vertical 0", "key return"));
 	}
 
 	[Fact]
@@ -83,6 +119,10 @@ public class LevelTests
 		string taken = Host.Do("axis Vertical -1", "wait 3200", "axis Vertical 0", "axis Horizontal 1", "wait 850");
 		Assert.False(Host.Exists("Documentos"));
 		Assert.DoesNotContain("Loading_Nivel2", taken);
+
+		// As when Awake finds no player: the distance is still measured from the exit.
+		Host.Start("Nivel1", "", () => Host.Get<Final_Nivel>().player = null);
+		Assert.DoesNotContain("texture faltan_objetivos", Host.Do("axis Vertical 1", "wait 50", "axis Vertical 0", "wait 20", "wait 20", "wait 20", "wait 20"));
 	}
 
 	[Fact]
@@ -102,6 +142,16 @@ public class LevelTests
 		Host.Start("Nivel4");
 		string frames = Host.Do("axis Horizontal " + side, "wait 850", "axis Horizontal 0", "axis Vertical 1", "wait 3300", "axis Vertical 0", "axis Horizontal " + -side, "wait 850");
 		Assert.Equal(side == 1, frames.Contains("== Loading_Nivel5"));
+	}
+
+	[Fact]
+	public void TheFourthExitMeasuresWhereThePlayerIsNow()
+	{
+		Host.Start("Nivel4", "", () => GameObject.FindWithTag("Player").transform.position = new Vector3(0, 0, 200));
+		GameObject.FindWithTag("Player").transform.position = new Vector3(50, 0, 0);
+		string frames = Host.Do("wait 50");
+		Assert.False(Host.Exists("Documentos"));
+		Assert.DoesNotContain("== Loading_Nivel5", frames);
 	}
 
 	[Fact]

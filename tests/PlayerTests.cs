@@ -73,6 +73,15 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void AFirstWeaponTakenIsShown()
+	{
+		Host.Start("Nivel1", "", () => { WeaponList weapons = Host.Get<WeaponList>(); weapons.pos_p = -1; weapons.list[0].equiped = false; });
+		string frames = Host.Do("axis Horizontal 1", "wait 200");
+		Assert.DoesNotContain("error:", frames);
+		Assert.Contains("texture marco_springfield", frames.Substring(frames.LastIndexOf("== ")));
+	}
+
+	[Fact]
 	public void PickupsGiveWeaponAmmoAndHealthAndAreRemoved()
 	{
 		Host.Start("Nivel2");
@@ -120,7 +129,7 @@ public class PlayerTests
 		Host.Start("Nivel1");
 		AudioSource ambient = Host.Get<Stop_Sound>().audio;
 		Assert.True(ambient.isPlaying);
-		Host.Do("axis Vertical 1", "wait 700");
+		Host.Do("axis Vertical 1", "wait 750");
 		Assert.Equal(0, Player.GetComponent<HealthController>().health);
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(ambient.isPlaying);
