@@ -135,7 +135,8 @@ public class MenuPerfil : MonoBehaviour {
 					selected = 0;
 				ClickSound();
 			}
-		} else {
+		} else if(!change) {
+			// While a key press shows its arrow pressed, the timer below puts it back.
 			right = selectRightUp;
 		}
 		if (leftRect.Contains(mousePos)) {
@@ -147,7 +148,7 @@ public class MenuPerfil : MonoBehaviour {
 					selected = 2;
 				ClickSound();
 			}
-		} else {
+		} else if(!change) {
 			left = selectLeftUp;
 		}
 		

@@ -1,7 +1,7 @@
 /*
  * Shows a picture-quality screen with a horizontal scrollbar that snaps to three quality levels,
  * and a single back button. Start reads the current QualitySettings level into calidad and sets a
- * matching slider position. On each left mouse press, OnGUI calls CorrectScroll, which snaps the
+ * matching slider position. On each left mouse release, OnGUI calls CorrectScroll, which snaps the
  * slider and applies the level when it differs from calidad. Back, Return and Escape go through
  * MainMenu on the root.
  */
@@ -60,8 +60,9 @@ public class MenuVideo : MonoBehaviour {
 		// Obtengo la posición del mouse
 		lastMousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
 		MouseMove();
-		// Any level other than these three leaves calidad at its default value and the slider at
-		// 0.
+		// Any level other than these three stays in calidad, so whichever band is chosen applies,
+		// and leaves the slider at 0.
+		calidad = QualitySettings.currentLevel;
 		if (QualitySettings.currentLevel == QualityLevel.Fastest) {
 			calidad = QualityLevel.Fastest;		
 			newCalidad = 0;
@@ -146,9 +147,8 @@ public class MenuVideo : MonoBehaviour {
 		}
 		
 		// Cuando el mouse hace click corrije los números que puede tomar la barra scroll porque no le puedo dar otro rango
-		if(_event.type == EventType.MouseDown && _event.button == 0) {
-			// Because this runs before the scrollbar call, it snaps the value the previous drag
-			// left, not the one the current press is starting.
+		if(_event.type == EventType.MouseUp && _event.button == 0) {
+			// On the release, so it snaps the value that the drag just left.
 			CorrectScroll();
 		}
 		

@@ -36,8 +36,9 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 	private PauseMainMenu menu;
 	
 	/// <summary>
-	/// The name being typed. OnGUI clears it on any event with the Return key code, while flag
-	/// holds the text field's latest returned value, which is what WriteData saves.
+	/// The name being typed. OnGUI clears it when Return is released, after that release has
+	/// acted, while flag holds the text field's latest returned value, which is what WriteData
+	/// saves.
 	/// </summary>
 	private string ident = string.Empty;			
 	public GUIStyle textFieldStyle; 			//El estilo del texfield
@@ -78,7 +79,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		MouseMove();
 		
 		
-		// Runs last, after the screen is set up; it throws if Save/Save.xml cannot be opened.
+		// Runs last, after the screen is set up.
 		ReadData();
 	}
 	
@@ -220,9 +221,9 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		}
 		
 		
-		// Clears the name on any event whose key code is Return; Update then sees the length drop
-		// to 0 and disables save.
-		if(_event.keyCode == KeyCode.Return) {
+		// Clears the name once Return is released, after the key switch above has saved with it;
+		// Update then sees the length drop to 0 and disables save.
+		if(_event.type == EventType.KeyUp && _event.keyCode == KeyCode.Return) {
 			ident = string.Empty;
 		} 
 		
@@ -294,13 +295,17 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		string trash = string.Empty;
 		int tempPlayer = 1;
 		
-		// The path is relative to the working directory. The loop stops only at a </Data> line; if
-		// the file ends first, ReadLine returns null and the Substring below throws.
-		StreamReader archivo = new StreamReader("Save/Save.xml");
-		while (linea != "</Data>") {
+		// The path is relative to the working directory. With no file there are no earlier saves.
+		// The loop stops at a </Data> line or at the end of the file, and the reader is closed
+		// however reading ends.
+		if(!File.Exists("Save/Save.xml")) {
+			return;
+		}
+		using StreamReader archivo = new StreamReader("Save/Save.xml");
+		while (linea != null && linea != "</Data>") {
 			
 			linea = archivo.ReadLine();
-			if(linea != "<Data>" && linea != "</Data>") {
+			if(linea != null && linea != "<Data>" && linea != "</Data>") {
 				
 				// CORTA BASURA
 				// Va entrando en cada línea y sacando la basura según corresponda

@@ -163,7 +163,7 @@ public class PauseMenuCargar : MonoBehaviour {
 				if (itemDataRect.Contains(mousePos)) {
 					// Clicking the already selected row clears the selection and disables loading;
 					// any other row selects its absolute index.
-					if (selected == focusIndexData + focusIndexOffset) {
+					if (selected == i + focusIndexOffset) {
 						selected = -1;
 						EnableCargar(false);
 					} else {
@@ -249,13 +249,18 @@ public class PauseMenuCargar : MonoBehaviour {
 		
 		string path = "Save/Save.xml";
 		
-		StreamReader streamReader = new StreamReader(path);
+		// With no file there is nothing to list; the reader is closed however reading ends.
+		if (!File.Exists(path)) {
+			return;
+		}
+		using StreamReader streamReader = new StreamReader(path);
 		
-		// Lines are read until the closing data line; the opening and closing lines are skipped.
-		while(line != "</Data>") {
+		// Lines are read until the closing data line or the end of the file; the opening and
+		// closing lines are skipped.
+		while(line != null && line != "</Data>") {
 			line = streamReader.ReadLine();
 			
-			if (line != "<Data>" && line != "</Data>") {
+			if (line != null && line != "<Data>" && line != "</Data>") {
 				switch(step) {
 					case 1:
 						lineName = line.Substring(6);

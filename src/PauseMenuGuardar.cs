@@ -143,10 +143,15 @@ public class PauseMenuGuardar : MonoBehaviour {
 		string linea = string.Empty;
 		string nombre = string.Empty, nivel = string.Empty, fecha = string.Empty, escena = string.Empty, fechac = string.Empty;
 		int player = 1;
-		StreamReader archivo = new StreamReader ("Save/Save.xml");
-		while (linea != "</Data>"){
+		// With no file there is nothing to list; a file that ends early stops the reading there, and
+		// the reader is closed however reading ends.
+		if (!File.Exists("Save/Save.xml")){
+			return;
+		}
+		using StreamReader archivo = new StreamReader ("Save/Save.xml");
+		while (linea != null && linea != "</Data>"){
 			linea = archivo.ReadLine ();
-			if (linea != "<Data>" && linea != "</Data>"){
+			if (linea != null && linea != "<Data>" && linea != "</Data>"){
 				switch (control){
 				case 1:
 					// The cut lengths match the tag lengths: "<Name>Ana</Name>" loses 6 leading
@@ -326,15 +331,15 @@ public class PauseMenuGuardar : MonoBehaviour {
 			}
 		}
 		
-		// A click on a row toggles the selection. If the focused row, which hover normally places
-		// under the cursor, is already selected, it is deselected. Otherwise selected becomes the
-		// absolute index and delete is enabled: the third visible row with offset 2 gives 4.
+		// A click on a row toggles the selection. If the clicked row is already selected, it is
+		// deselected. Otherwise selected becomes the absolute index and delete is enabled: the
+		// third visible row with offset 2 gives 4.
 		if (Input.GetMouseButtonUp(0)){
 			Rect saveRect = itemRect;
 			for (int i = 0; i < datos.Count; i++){
 				saveRect.y = 150 + i*30;
 				if (saveRect.Contains(mousePos)){
-					if (selected == focusIndexData + focusIndexOffset){
+					if (selected == i + focusIndexOffset){
 						selected = -1;
 						EnableDelete(false);
 					} else {

@@ -32,7 +32,9 @@ public class PauseMenuVideo : MonoBehaviour {
 		scrollRect = new Rect (scrollX, scrollY,507,10);
 		lastMousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
 		MouseMove();
-		// Levels other than these three leave the thumb at 0.
+		// Levels other than these three stay in calidad, so whichever band is chosen applies, and
+		// leave the thumb at 0.
+		calidad = QualitySettings.currentLevel;
 		if (QualitySettings.currentLevel == QualityLevel.Fastest){
 			calidad = QualityLevel.Fastest;
 			newCalidad = 0.0f;

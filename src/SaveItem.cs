@@ -14,7 +14,7 @@ public class SaveItem : MonoBehaviour {
 		// While the slot is selected, focus changes leave itemTexture as it is.
 		set { 
 			this.focus = value;
-			if(!selected && this.focus) itemTexture = this.selectedTexture;
+			if(!selected && this.focus) itemTexture = this.focusTexture;
 			else if(!this.focus && !selected) itemTexture = null ;
 		}
 	}

@@ -181,10 +181,10 @@ public class MenuCargar : MonoBehaviour {
 				itemMouse.y = 175 + i * 30;
 				
 				if(itemMouse.Contains(mousePos)) {
-					// When the focused row's absolute index equals the selection, the click clears
+					// When the clicked row's absolute index equals the selection, the click clears
 					// it and disables load; otherwise the clicked row becomes selected and load is
 					// enabled with focus.
-					if(selected == focusIndexData + focusIndexOffset) {
+					if(selected == i + focusIndexOffset) {
 						selected = -1;
 						EnableCargar(false);
 					} else {
@@ -279,12 +279,17 @@ public class MenuCargar : MonoBehaviour {
 		string tempPlayer = string.Empty;
 		int player = 1;
 		
-		// The path is relative to the process working directory.
-		StreamReader reader = new StreamReader("Save/Save.xml");
-		while(tempName != "</Data>") {
+		// The path is relative to the process working directory. With no file there is nothing to
+		// list, and a file that ends before </Data> keeps the records read up to its end; the
+		// reader is closed however reading ends.
+		if(!File.Exists("Save/Save.xml")) {
+			return;
+		}
+		using StreamReader reader = new StreamReader("Save/Save.xml");
+		while(tempName != null && tempName != "</Data>") {
 			tempName = reader.ReadLine();
 			
-			if(tempName != "<Data>" && tempName != "</Data>") {
+			if(tempName != null && tempName != "<Data>" && tempName != "</Data>") {
 				//state 1 = name
 				//state 2 = Level
 				//state 3 = Date
@@ -439,9 +444,9 @@ public class MenuCargar : MonoBehaviour {
 			view = 10;
 		}
 		
-		// The selection highlight is only drawn while the selected save is inside the visible
+		// The selection highlight is only drawn while a save is selected and inside the visible
 		// window.
-		if(selected >= focusIndexOffset && selected < focusIndexOffset + 10) {
+		if(selected != -1 && selected >= focusIndexOffset && selected < focusIndexOffset + 10) {
 			GUI.DrawTexture(new Rect(110, 175 + (selected - focusIndexOffset) * 30, 570, 20), selectedTexture);
 		}
 		

@@ -1,6 +1,7 @@
 /*
  * The main menu's jobs, run through the example host's MainMenu scene.
  */
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -50,13 +51,25 @@ public class MainMenuTests
 		Assert.Contains("cargar_cargar_focus", Host.Do("click 120 185"));
 		Assert.Contains("== Loading_Nivel2", Host.Do("click 510 510"));
 		Assert.Contains("== Nivel2", Host.Do("wait 110"));
+
+		// No file yet, or one that ends before </Data>.
+		foreach (string file in new[] { null, "<Data>\n" + Host.Record })
+		{
+			Host.Start("MainMenu", "", () => { if (file == null) File.Delete("Save/Save.xml"); else File.WriteAllText("Save/Save.xml", file); });
+			list = Host.Do("click 310 260", "wait 1");
+			Assert.DoesNotContain("error:", list);
+			Assert.Equal(file != null, list.Contains("label \"LA PLAYA\""));
+		}
 	}
 
 	[Fact]
 	public void OptionsSetTheQualityAndShowControlsAndCredits()
 	{
 		Host.Start("MainMenu");
-		Host.Do("click 310 310", "click 310 260", "click 155 305", "click 155 305");
+		Host.Do("click 310 310", "click 310 260", "click 155 305");
+		Assert.Equal(QualityLevel.Fastest, QualitySettings.currentLevel);
+		Host.Start("MainMenu", "", () => QualitySettings.currentLevel = QualityLevel.Good);
+		Host.Do("click 310 310", "click 310 260", "click 155 305");
 		Assert.Equal(QualityLevel.Fastest, QualitySettings.currentLevel);
 		Host.Start("MainMenu");
 		Assert.Contains("texture mirar", Host.Do("click 310 310", "click 310 310", "click 30 260"));

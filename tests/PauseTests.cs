@@ -38,6 +38,8 @@ public class PauseTests
 		Assert.Contains("<Player>1</Player>\n<Scene>Loading_Nivel1</Scene>", Host.SaveFile);
 		Host.Do("click 120 155", "click 335 510");
 		Assert.DoesNotContain("Pepe", Host.SaveFile);
+		Host.Do("click 110 510", "wait 1", "text Ana", "key return");
+		Assert.Contains("<Name>Ana</Name>", Host.SaveFile);
 	}
 
 	[Fact]
