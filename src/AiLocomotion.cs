@@ -323,7 +323,7 @@ public class AiLocomotion : MonoBehaviour {
 	/// Turns toward one point, waits 3 s, turns toward a second point, waits 3 s, then calls back.
 	/// Both points are fixed world-space offsets from the start position, +3 x and +5.2 z and then
 	/// -3 x and +5.2 z, whatever the character's facing. Rotation runs at speed 1 during the search
-	/// and the previous value is restored at the end, or by StopSearch when the search is cut short.
+	/// and StopSearch restores the previous value, at the end or when the search is cut short.
 	/// </summary>
 	public IEnumerator SearchOnPlace(){
 		searching = true;
@@ -356,8 +356,6 @@ public class AiLocomotion : MonoBehaviour {
 		}
 		
 		yield return new WaitForSeconds(3);
-		
-		rotationSpeed = tempRotate;
 		
 		StopSearch();
 

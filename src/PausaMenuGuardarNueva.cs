@@ -350,7 +350,6 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 				}
 			}
 		}
-		archivo.Close();
 	}
 	
 	// Sobreescribe el archivo

@@ -305,8 +305,6 @@ public class PauseMenuCargar : MonoBehaviour {
 			focusIndexData = 0;
 			focusIndexOffset = 0;
 		}
-		
-		streamReader.Close();
 	}
 	
 	void OnGUI() {

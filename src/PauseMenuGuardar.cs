@@ -199,7 +199,6 @@ public class PauseMenuGuardar : MonoBehaviour {
 			focusIndexData = 0;
 			focusIndexOffset = 0;
 		}
-		archivo.Close();
 	}
 	
 	public void ButtonAction(Scene newScene){

@@ -353,8 +353,6 @@ public class MenuCargar : MonoBehaviour {
 			focusIndexData = 0;
 			focusIndexOffset = 0;
 		}
-		
-		reader.Close();
 	}
 	
 	private void OnGUI() {
