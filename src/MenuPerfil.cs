@@ -94,7 +94,7 @@ public class MenuPerfil : MonoBehaviour {
 		ResetFocus();
 		
 		// Obtengo la posición del mouse
-		lastMousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		lastMousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		
 		// RECTS DE OPCIONES
 		rightRect = new Rect(rightX,rightY,selectRightUp.width,selectRightUp.height);	
@@ -235,7 +235,7 @@ public class MenuPerfil : MonoBehaviour {
 		// Flips y from screen coordinates (origin bottom left) to GUI coordinates (origin top
 		// left): on a screen 768 high, an input y of 100 becomes 668. Returns true only when the
 		// point differs from the previous call.
-		mousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		mousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		if (mousePos == lastMousePos)
 			return false;
 		lastMousePos = mousePos;

@@ -70,7 +70,7 @@ public class MenuPrincipal : MonoBehaviour {
 		ResetFocus();
 		
 		// Obtengo la posición del mouse
-		lastMousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		lastMousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		MouseMove();
 	}
 	
@@ -172,7 +172,7 @@ public class MenuPrincipal : MonoBehaviour {
 	
 	// Detecta el movimiento del mouse
 	private bool MouseMove() {
-		mousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		mousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		if (mousePos == lastMousePos)
 			return false;
 		lastMousePos = mousePos;

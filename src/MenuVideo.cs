@@ -58,7 +58,7 @@ public class MenuVideo : MonoBehaviour {
 		scrollRect = new Rect(scrollX, scrollY, 507, 10	);	
 		
 		// Obtengo la posición del mouse
-		lastMousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		lastMousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		MouseMove();
 		// Any level other than these three stays in calidad, so whichever band is chosen applies,
 		// and leaves the slider at 0.
@@ -77,7 +77,7 @@ public class MenuVideo : MonoBehaviour {
 	
 	// Detecta el movimiento del mouse
 	private bool MouseMove() {
-		mousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		mousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		if (mousePos == lastMousePos)
 			return false;
 		lastMousePos = mousePos;

@@ -64,7 +64,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		ResetFocus();
 		
 		// Obtengo la posición del mouse
-		lastMousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		lastMousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		
 		datos = new List<SaveData>();
 		
@@ -92,7 +92,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 	
 	// Detecta el movimiento del mouse
 	private bool MouseMove() {
-		mousePos = new Vector2(	Input.mousePosition.x,float.Parse(Screen.height.ToString())-Input.mousePosition.y );
+		mousePos = new Vector2(	Input.mousePosition.x,Screen.height-Input.mousePosition.y );
 		if (mousePos == lastMousePos)
 			return false;
 		lastMousePos = mousePos;
@@ -367,7 +367,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		// Obtengo el nombre de la escena actual
 		string scene = Application.loadedLevelName;
 		// Se queda solo con una parte del String {"nivel" _ "nro"}
-		string[] split1 = scene.Split(char.Parse("_"));
+		string[] split1 = scene.Split('_');
 		// Keeps the text before the first underscore and adds the Loading_ prefix: a scene named
 		// Nivel2_3 becomes Loading_Nivel2, which also selects the level title below. A name with
 		// no underscore is used whole.

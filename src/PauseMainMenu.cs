@@ -167,7 +167,7 @@ public class PauseMainMenu : MonoBehaviour {
 	void Update () {
 		// Converts to GUI coordinates, whose origin is top-left: on a 600-pixel-high screen a
 		// mouse y of 100 becomes 500.
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 	}
 	
 	void OnGUI() {

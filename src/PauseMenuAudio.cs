@@ -32,12 +32,12 @@ public class PauseMenuAudio : MonoBehaviour {
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);
 		scrollRect = new Rect(scrollX, scrollY, 415, 10);
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		MouseMove();
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos) {
 			return false;
 		}

@@ -81,7 +81,7 @@ public class PauseMenuCargar : MonoBehaviour {
 		
 		selected = -1;
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		datos = new List<SaveData>();
 		
@@ -217,7 +217,7 @@ public class PauseMenuCargar : MonoBehaviour {
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos) {
 			return false;
 		}

@@ -45,7 +45,7 @@ public class PauseMenuControles : MonoBehaviour {
 		
 		ResetFocus();
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		MouseMove();
 	}
 	
@@ -61,7 +61,7 @@ public class PauseMenuControles : MonoBehaviour {
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos) {
 			return false;
 		}

@@ -86,7 +86,7 @@ public class PauseMenuGuardar : MonoBehaviour {
 		selected = -1;
 		// Input.mousePosition has its origin at the bottom-left while GUI rects use the top-left,
 		// so y is flipped against the screen height; MouseMove uses the same conversion.
-		lastMousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		datos = new List<SaveData>();
 		EnableDelete(false);
 		itemRect = new Rect(110,150,570,20);
@@ -102,7 +102,7 @@ public class PauseMenuGuardar : MonoBehaviour {
 	/// override keyboard focus.
 	/// </summary>
 	bool MouseMove(){
-		mousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos){
 			return false;
 		} else {

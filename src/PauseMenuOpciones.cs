@@ -24,7 +24,7 @@ public class PauseMenuOpciones : MonoBehaviour {
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);
 		// ResetFocus indexes buttons[0], so the array must hold at least one button.
 		ResetFocus();
-		lastMousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		MouseMove();
 	}
 	
@@ -109,7 +109,7 @@ public class PauseMenuOpciones : MonoBehaviour {
 	/// the bottom; returns true only when the cursor has moved.
 	/// </summary>
 	bool MouseMove(){
-		mousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos){
 			return false;
 		} else {

@@ -37,7 +37,7 @@ public class PauseMenuPrinc : MonoBehaviour {
 		exitRect = new Rect(0, 0, exitBackground.width, exitBackground.height);
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);
 		ResetFocus();
-		lastMousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		MouseMove();
 	}
 	
@@ -206,7 +206,7 @@ public class PauseMenuPrinc : MonoBehaviour {
 		buttons[focusIndex].Focus = true;
 	}
 	bool MouseMove(){
-		mousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos){
 			return false;
 		} else {
@@ -228,7 +228,7 @@ public class PauseMenuPrinc : MonoBehaviour {
 			// LoadLevel is sent to the GameControl object, and RequireReceiver makes Unity log an
 			// error if nothing handles the message.
 			string levelName = Application.loadedLevelName;
-			string[] levelNameTool = levelName.Split(char.Parse("_"));
+			string[] levelNameTool = levelName.Split('_');
 			levelName = levelNameTool[0];
 			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			Time.timeScale = 1;

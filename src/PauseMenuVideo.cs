@@ -30,7 +30,7 @@ public class PauseMenuVideo : MonoBehaviour {
 		menu = transform.root.GetComponent<PauseMainMenu>();
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);
 		scrollRect = new Rect (scrollX, scrollY,507,10);
-		lastMousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		MouseMove();
 		// Levels other than these three stay in calidad, so whichever band is chosen applies, and
 		// leave the thumb at 0.
@@ -47,7 +47,7 @@ public class PauseMenuVideo : MonoBehaviour {
 		}
 	}
 	bool MouseMove(){
-		mousePos = new Vector2 (Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		if (mousePos == lastMousePos){
 			return false;
 		} else {

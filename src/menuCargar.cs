@@ -89,7 +89,7 @@ public class MenuCargar : MonoBehaviour {
 		
 		// IMGUI measures y from the top while Input.mousePosition measures it from the bottom, so
 		// y is flipped against the screen height.
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		datos = new List<SaveData>();
 		
@@ -244,7 +244,7 @@ public class MenuCargar : MonoBehaviour {
 	/// Refreshes mousePos in GUI coordinates and reports whether it differs from the previous call.
 	/// </summary>
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		if(mousePos == lastMousePos) {
 			return false;

@@ -43,7 +43,7 @@ public class MenuControles : MonoBehaviour {
 		
 		ResetFocus();
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		MouseMove();
 	}
@@ -63,7 +63,7 @@ public class MenuControles : MonoBehaviour {
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		if(mousePos == lastMousePos) {
 			return false;

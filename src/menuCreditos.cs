@@ -34,7 +34,7 @@ public class MenuCreditos : MonoBehaviour {
 		
 		backRect = new Rect(0, 0, background.width, background.height);
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		MouseMove();
 		
@@ -48,7 +48,7 @@ public class MenuCreditos : MonoBehaviour {
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		if(mousePos == lastMousePos) {
 			return false;

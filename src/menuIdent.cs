@@ -60,7 +60,7 @@ public class MenuIdent : MonoBehaviour {
 		
 		ResetFocus();
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		lastLength = 0;
 		
@@ -112,7 +112,7 @@ public class MenuIdent : MonoBehaviour {
 	}
 	
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		if(mousePos == lastMousePos) {
 			return false;

@@ -41,7 +41,7 @@ public class MenuOpciones : MonoBehaviour {
 		// Needs at least one button, since focus starts on buttons[0].
 		ResetFocus();
 		
-		lastMousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		lastMousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		MouseMove();
 	}
@@ -146,7 +146,7 @@ public class MenuOpciones : MonoBehaviour {
 	/// screen as IMGUI expects.
 	/// </summary>
 	private bool MouseMove() {
-		mousePos = new Vector2(Input.mousePosition.x, float.Parse(Screen.height.ToString()) - Input.mousePosition.y);
+		mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		
 		if(mousePos == lastMousePos) {
 			return false;
