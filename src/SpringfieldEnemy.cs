@@ -79,7 +79,7 @@ public class SpringfieldEnemy : MonoBehaviour
     {
         transform.LookAt(pos);
 		Vector3 direction = transform.TransformDirection(Vector3.forward);
-        Ray r = new Ray(transform.position, direction);
+        Ray ray = new Ray(transform.position, direction);
         
         RaycastHit hit;
 	
@@ -101,7 +101,7 @@ public class SpringfieldEnemy : MonoBehaviour
 			}
             // SendMessageUpwards also reaches private receivers on the hit object or its parents,
             // such as the soldiers' ApplyDamage.
-            hit.collider.SendMessageUpwards("OnHit", r, SendMessageOptions.DontRequireReceiver);
+            hit.collider.SendMessageUpwards("OnHit", ray, SendMessageOptions.DontRequireReceiver);
             hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
         }
 
@@ -116,10 +116,10 @@ public class SpringfieldEnemy : MonoBehaviour
     {
         if(totalBullets>0)
         {
-            // Each success moves 5 rounds from reserve to clip; for example, clip 0 and reserve
-            // 140 become 5 and 135.
-            bulletsLeft += 5;
-            totalBullets -= 5;
+            // Each success moves bulletsPerClip rounds from reserve to clip; for example, clip 0
+            // and reserve 140 become 5 and 135.
+            bulletsLeft += bulletsPerClip;
+            totalBullets -= bulletsPerClip;
             return true;
         }
         return false;
