@@ -104,9 +104,9 @@ public class Carabine : Weapon
 		// Send a damage message to the hit object					
 		hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 		
-		Vector3 positionforward = gameObject.transform.position;
+		Vector3 position = gameObject.transform.position;
 		
-		hit.collider.SendMessageUpwards("RotateToPoint",positionforward,SendMessageOptions.DontRequireReceiver);
+		hit.collider.SendMessageUpwards("RotateToPoint",position,SendMessageOptions.DontRequireReceiver);
 		
 		hit.collider.SendMessageUpwards("Rotate",SendMessageOptions.DontRequireReceiver);
 		

@@ -46,11 +46,11 @@ public class CoctelMolotov : Weapon
 	
 	void FireOneShot()
 	{
-		 Rigidbody małaczek = Instantiate(_projectile, transform.position, transform.rotation) as Rigidbody;
-			małaczek.velocity = transform.TransformDirection(new Vector3(0, 0, _initialSpeed));
+		 Rigidbody molotov = Instantiate(_projectile, transform.position, transform.rotation) as Rigidbody;
+			molotov.velocity = transform.TransformDirection(new Vector3(0, 0, _initialSpeed));
 			// Keeps the new projectile from colliding with the thrower's root collider as it
 			// spawns.
-			Physics.IgnoreCollision(małaczek.collider, transform.root.collider);
+			Physics.IgnoreCollision(molotov.collider, transform.root.collider);
 			_molotovLeft --;
 			Reload();
 	}

@@ -129,17 +129,17 @@ public class Desembarco : MonoBehaviour
 				this.firstCall = false;
 			}
 		}
-		Vector3 vector = this.waypoints[this.pathIndex].transform.position;
-		vector.y = base.transform.position.y;
+		Vector3 currentPosition = this.waypoints[this.pathIndex].transform.position;
+		currentPosition.y = base.transform.position.y;
 		// Distances ignore height. With pickNextWaypointDistance 0.5, points within 0.5 units
 		// count as passed, and several close points can be passed in one frame.
-		while ((vector - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.pickNextWaypointDistance)
+		while ((currentPosition - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.pickNextWaypointDistance)
 		{
 			this.CheckAnim();
 			this.pathIndex++;
 			if (this.pathIndex >= this.waypoints.Length)
 			{
-				if ((vector - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.targetReached * (this.pickNextWaypointDistance * this.targetReached))
+				if ((currentPosition - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.targetReached * (this.pickNextWaypointDistance * this.targetReached))
 				{
 					this.EndOfPath();
 					return;
@@ -149,20 +149,20 @@ public class Desembarco : MonoBehaviour
 			}
 			else
 			{
-				vector = this.waypoints[this.pathIndex].transform.position;
-				vector.y = base.transform.position.y;
+				currentPosition = this.waypoints[this.pathIndex].transform.position;
+				currentPosition.y = base.transform.position.y;
 			}
 		}
 
-		Vector3 vector2 = vector - base.transform.position;
-		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(vector2), this.rotationSpeed * Time.deltaTime);
+		Vector3 dir = currentPosition - base.transform.position;
+		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(dir), this.rotationSpeed * Time.deltaTime);
 		// Keeps only the yaw so the body stays upright.
 		base.transform.eulerAngles = new Vector3(0f, base.transform.eulerAngles.y, 0f);
-		Vector3 a = base.transform.forward;
-		a *= this.speed;
+		Vector3 forward = base.transform.forward;
+		forward *= this.speed;
 		// Scales speed by how well the body faces the point: 0 at 90 degrees or more, and 0.5 at
 		// 60 degrees, so the character turns before it walks.
-		a *= Mathf.Clamp01(Vector3.Dot(vector2.normalized, base.transform.forward));
-		this.controller.SimpleMove(a);
+		forward *= Mathf.Clamp01(Vector3.Dot(dir.normalized, base.transform.forward));
+		this.controller.SimpleMove(forward);
 	}
 }

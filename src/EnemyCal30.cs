@@ -214,10 +214,10 @@ public class EnemyCal30 : MonoBehaviour {
 					print (machineGun.GetBulletsLeft());
 					if (machineGun.GetBulletsLeft() > 0){
 						anim.CrossFade("dis_pie", 0.3f, PlayMode.StopAll);
-						Vector3 dir = target.position;
-						dir.y += offset;
+						Vector3 aimPoint = target.position;
+						aimPoint.y += offset;
 						 
-						machineGun.Fire(dir);
+						machineGun.Fire(aimPoint);
 						
 						audio.PlayOneShot(shoot);
 					} else {

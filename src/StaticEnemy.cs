@@ -198,7 +198,7 @@ public class StaticEnemy : MonoBehaviour
                     {
                         actionState = Action.searchPosition;
                         locomotion.PathToTarget(lastPosition, "Spot", true,
-                                                new AiLocomotion.OnLocDelegate(LocomotionComplete),correr);
+                                                LocomotionComplete,correr);
                         lastPosition = Vector3.zero;
                     }                            
 
@@ -308,7 +308,7 @@ public class StaticEnemy : MonoBehaviour
 		
 		posPoint += direction;
 	    locomotion.PathToTarget(patrolPoints[posPoint].transform.position, "Spot", isRuning,
-	                            new AiLocomotion.OnLocDelegate(LocomotionComplete), caminar);
+	                            LocomotionComplete, caminar);
     }
 
     private void ApplyDamage (float damage) 
@@ -446,7 +446,7 @@ public class StaticEnemy : MonoBehaviour
         {
             actionState = Action.returning;
             locomotion.PathToTarget(StartPoint.transform.position, "Spot",true,
-                                    new AiLocomotion.OnLocDelegate(LocomotionComplete),correr);
+                                    LocomotionComplete,correr);
         }
         if(actionState == Action.searchPosition && !inSigth)
         {
@@ -456,7 +456,7 @@ public class StaticEnemy : MonoBehaviour
             {
                 anim.Play("idle_buscando", PlayMode.StopAll);
             }
-            locomotion.StartSearch(new AiLocomotion.OnLocDelegate(LocomotionComplete));
+            locomotion.StartSearch(LocomotionComplete);
         }
         if(actionState == Action.patrolling)
         {            
@@ -500,11 +500,11 @@ public class StaticEnemy : MonoBehaviour
                         if(springfield.GetBulletsLeft()>0)
                         {                            
                             anim.CrossFade("dis_pie",0.3f, PlayMode.StopAll);
-                            Vector3 vector = target.position;
+                            Vector3 aimPoint = target.position;
                             // offset holds the height InSight computed this frame, so the shot
                             // goes to the point the sight line checked.
-                            vector.y += offset;
-                   			springfield.Fire(vector);  
+                            aimPoint.y += offset;
+                   			springfield.Fire(aimPoint);  
                             audio.PlayOneShot(shoot);                          
                         }
                         else
@@ -524,7 +524,7 @@ public class StaticEnemy : MonoBehaviour
                 // The chase stops within attackRange - 10, which is 30 with the default 40;
                 // arrival sets idle through LocomotionComplete.
                 locomotion.PathToEnemy(target.position, true, attackRange-10f,
-                                       new AiLocomotion.OnLocDelegate(LocomotionComplete),correr);
+                                       LocomotionComplete,correr);
             }
         }
     }
@@ -535,7 +535,7 @@ public class StaticEnemy : MonoBehaviour
         {
             meleeAttack = true;
 		    Vector3 direction = transform.TransformDirection(Vector3.forward);
-		    Ray r = new Ray(transform.position, direction);
+		    Ray ray = new Ray(transform.position, direction);
 		    
 		    // The hit is resolved 0.4 seconds into the swing: a target still within meleeRange
 		    // takes meleeDamage, and otherwise only the miss sound plays.
@@ -545,7 +545,7 @@ public class StaticEnemy : MonoBehaviour
 		    if(meleeRange > Vector3.Distance(transform.position, target.position))
 		    {
                 audio.PlayOneShot(hitMelee);
-		        target.SendMessageUpwards("OnHit", r, SendMessageOptions.DontRequireReceiver);
+		        target.SendMessageUpwards("OnHit", ray, SendMessageOptions.DontRequireReceiver);
 		        target.SendMessageUpwards("ApplyDamage", meleeDamage, SendMessageOptions.DontRequireReceiver);              
 		    }
 		    else

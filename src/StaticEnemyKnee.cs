@@ -248,7 +248,7 @@ public class StaticEnemyKnee : MonoBehaviour
             print("returning");
             actionState = Action.returning;
             locomotion.PathToTarget(StartPoint.transform.position, "Spot",true,
-                                    new AiLocomotion.OnLocDelegate(LocomotionComplete), "correr");
+                                    LocomotionComplete, "correr");
         }
         if(actionState == Action.searchPosition && !inSigth)
         {
@@ -258,7 +258,7 @@ public class StaticEnemyKnee : MonoBehaviour
             {
                 anim.Play("idle_rodilla", PlayMode.StopAll);
             }
-            locomotion.StartSearch(new AiLocomotion.OnLocDelegate(LocomotionComplete));
+            locomotion.StartSearch(LocomotionComplete);
         }
     }
 
@@ -277,9 +277,9 @@ public class StaticEnemyKnee : MonoBehaviour
                     if(springfield.readyToShoot){
                         if(springfield.GetBulletsLeft()>0){
                             anim.CrossFade("dis_rodilla",0.3f, PlayMode.StopAll);
-                            Vector3 vector = target.position;
-                            vector.y += offset;
-                   			springfield.Fire(vector);    
+                            Vector3 aimPoint = target.position;
+                            aimPoint.y += offset;
+                   			springfield.Fire(aimPoint);    
                             audio.PlayOneShot(shoot);
                         }
                         else

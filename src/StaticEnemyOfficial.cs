@@ -83,8 +83,8 @@ public class StaticEnemyOfficial : MonoBehaviour
         // tagged object; inside it, nothing happens while the player is farther than 10 units.
         if (gameObject.tag == "EnemyOficial" && g5.getCantEnemy()==0)
         {
-            float near = Vector3.Distance(gameObject.transform.position, target.transform.position);
-            if (near <= 10)
+            float dist = Vector3.Distance(gameObject.transform.position, target.transform.position);
+            if (dist <= 10)
             {
                 if (rendirse)
                 {
@@ -159,12 +159,11 @@ public class StaticEnemyOfficial : MonoBehaviour
 	public void FindPossible()
 	{
 		this.possibleTargets.Clear();
-		string[] text = this.tags;
-		for (int i = 0; i < text.Length; i++)
+		for (int i = 0; i < this.tags.Length; i++)
 		{
-			string tag = text[i];
-			GameObject[] c = GameObject.FindGameObjectsWithTag(tag);
-			this.possibleTargets.AddRange(c);
+			string tag = this.tags[i];
+			GameObject[] gameObjects = GameObject.FindGameObjectsWithTag(tag);
+			this.possibleTargets.AddRange(gameObjects);
 		}
 	}
 	public Transform Look()
@@ -172,16 +171,16 @@ public class StaticEnemyOfficial : MonoBehaviour
 		Transform result = null;
 		// Starts at float.MaxValue so the first visible candidate is taken; returns null when none
 		// is in sight.
-		float num = 3.40282347E+38f;
+		float minimal = float.MaxValue;
 		foreach (GameObject current in this.possibleTargets)
 		{
 			if (this.InSight(current.transform))
 			{
-				float num2 = Vector3.Distance(current.transform.position, base.transform.position);
-				if (num2 < num)
+				float dist = Vector3.Distance(current.transform.position, base.transform.position);
+				if (dist < minimal)
 				{
 					result = current.transform;
-					num = num2;
+					minimal = dist;
 				}
 			}
 		}
@@ -208,26 +207,26 @@ public class StaticEnemyOfficial : MonoBehaviour
     }
 	private bool InSight(Transform target)
 	{
-		Vector3 vector = target.position - base.transform.position;
+		Vector3 direction = target.position - base.transform.position;
 		Vector3 forward = base.transform.forward;
-		vector.y = 0f;
-		float num = Vector3.Angle(forward, vector);
-		if (num < this.fov)
+		direction.y = 0f;
+		float angle = Vector3.Angle(forward, direction);
+		if (angle < this.fov)
 		{
-			RaycastHit raycastHit = default(RaycastHit);
-			Vector3 position = base.transform.position;
-			Vector3 position2 = target.position;
-			position.y += 2f;
+			RaycastHit hit;
+			Vector3 myCenter = base.transform.position;
+			Vector3 theirCenter = target.position;
+			myCenter.y += 2f;
             offset = 0.7f;
 			// The target's collider must be a CharacterController, or the cast yields null and
 			// reading height throws. Example: height 1.8 gives offset 0.7 - 0.2/2 = 0.6, while
 			// height 2 leaves 0.7.
 			float height = 2f - (target.collider as CharacterController).height;
 			this.offset -= height / 2f;
-			position2.y += this.offset;
+			theirCenter.y += this.offset;
 			// Sight holds only when the first collider on the line from 2 units above this enemy
 			// carries the target's tag, so any other collider in between blocks it.
-			if (Physics.Linecast(position, position2, out raycastHit) && raycastHit.collider.tag == target.tag)
+			if (Physics.Linecast(myCenter, theirCenter, out hit) && hit.collider.tag == target.tag)
 			{
 				return true;
 			}
@@ -255,7 +254,7 @@ public class StaticEnemyOfficial : MonoBehaviour
 		{
 			MonoBehaviour.print("returning");
 			this.actionState = StaticEnemyOfficial.Action.returning;
-			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, new AiLocomotion.OnLocDelegate(this.LocomotionComplete), "correr");
+			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, this.LocomotionComplete, "correr");
 		}
 		if (this.actionState == StaticEnemyOfficial.Action.searchPosition && !inSigth)
 		{
@@ -265,7 +264,7 @@ public class StaticEnemyOfficial : MonoBehaviour
 			{
 				this.anim.Play("idlePie", PlayMode.StopAll);
 			}
-			this.locomotion.StartSearch(new AiLocomotion.OnLocDelegate(this.LocomotionComplete));
+			this.locomotion.StartSearch(this.LocomotionComplete);
 		}
 	}
 	private void Attack()
@@ -278,9 +277,9 @@ public class StaticEnemyOfficial : MonoBehaviour
 			if (this.springfield.readyToShoot){
 				if(this.springfield.GetBulletsLeft() > 0){
                     this.anim.CrossFade("dis_rodilla", 0.3f, PlayMode.StopAll);
-					Vector3 position = this.target.position;
-					position.y += this.offset;
-					this.springfield.Fire(position);
+					Vector3 aimPoint = this.target.position;
+					aimPoint.y += this.offset;
+					this.springfield.Fire(aimPoint);
                     base.audio.PlayOneShot(shoot);
 				}
                 else

@@ -68,11 +68,11 @@ public class StaticEnemyStand : MonoBehaviour
         this.locomotion = base.GetComponent<AiLocomotion>();
         this.springfield = base.GetComponentInChildren<SpringfieldEnemy>();
         this.anim = base.GetComponentInChildren<Animation>();
-        GameObject target = GameObject.FindWithTag("Player");
+        GameObject player = GameObject.FindWithTag("Player");
         // A missing player leaves target null, and Update retries the lookup each frame.
-        if ((bool)target)
+        if (player)
             {
-                this.target = target.transform;
+                this.target = player.transform;
             }
 	}
     private void Start()
@@ -115,10 +115,10 @@ public class StaticEnemyStand : MonoBehaviour
         }
         else
         {
-            GameObject target = GameObject.FindWithTag("Player");
-            if ((bool)target)
+            GameObject player = GameObject.FindWithTag("Player");
+            if (player)
             {
-                this.target = target.transform;
+                this.target = player.transform;
             }
         }
 	}
@@ -142,12 +142,11 @@ public class StaticEnemyStand : MonoBehaviour
 	public void FindPossible()
 	{
 		this.possibleTargets.Clear();
-		string[] text = this.tags;
-		for (int i = 0; i < text.Length; i++)
+		for (int i = 0; i < this.tags.Length; i++)
 		{
-			string tag = text[i];
-			GameObject[] c = GameObject.FindGameObjectsWithTag(tag);
-			this.possibleTargets.AddRange(c);
+			string tag = this.tags[i];
+			GameObject[] gameObjects = GameObject.FindGameObjectsWithTag(tag);
+			this.possibleTargets.AddRange(gameObjects);
 		}
 	}
 	public Transform Look()
@@ -157,16 +156,16 @@ public class StaticEnemyStand : MonoBehaviour
         if (this.target != null)
         {
 		Transform result = null;
-		float num = 3.40282347E+38f;
+		float minimal = float.MaxValue;
 		foreach (GameObject current in this.possibleTargets)
 		{
 			if (this.InSight(current.transform))
 			{
-				float num2 = Vector3.Distance(current.transform.position, base.transform.position);
-				if (num2 < num)
+				float dist = Vector3.Distance(current.transform.position, base.transform.position);
+				if (dist < minimal)
 				{
 					result = current.transform;
-					num = num2;
+					minimal = dist;
 				}
 			}
 		}
@@ -198,33 +197,33 @@ public class StaticEnemyStand : MonoBehaviour
 	{
         if (target != null)
         {
-		Vector3 vector = target.position - base.transform.position;
+		Vector3 direction = target.position - base.transform.position;
 		Vector3 forward = base.transform.forward;
-		vector.y = 0f;
-		float num = Vector3.Angle(forward, vector);
-		if (num < this.fov)
+		direction.y = 0f;
+		float angle = Vector3.Angle(forward, direction);
+		if (angle < this.fov)
 		{
-			RaycastHit raycastHit = default(RaycastHit);
-			Vector3 position = base.transform.position;
-			Vector3 position2 = target.position;
+			RaycastHit hit;
+			Vector3 myCenter = base.transform.position;
+			Vector3 theirCenter = target.position;
 			// Distance is measured in 3D before the eye and aim heights are added. Example: with
 			// sightDist 50 a target 49 units away passes, but after DecreaseVision only targets
 			// closer than 2 units do.
-			if (Vector3.Distance(position, position2) < this.sightDist)
+			if (Vector3.Distance(myCenter, theirCenter) < this.sightDist)
 			{
-				position.y += 2f;
+				myCenter.y += 2f;
                 offset = 0.7f;
 				// The target's collider must be a CharacterController. Example: height 1.6 gives
 				// offset 0.7 - 0.4/2 = 0.5, the value Attack later adds when firing.
 				float height = 2f - (target.collider as CharacterController).height;
 				this.offset -= height / 2f;
-                position2.y += this.offset;
-				int mask = 8192;
+                theirCenter.y += this.offset;
+				int mask = 1 << 13;
                 // Inverting the single-bit mask makes the line test every layer except the one
                 // that bit selects.
                 mask = ~mask;
                 // Determines if there is something solid between the target & the enemy. If there isn't, both can see each other.
-				if (Physics.Linecast(position, position2, out raycastHit, mask) && raycastHit.collider.tag == target.tag)
+				if (Physics.Linecast(myCenter, theirCenter, out hit, mask) && hit.collider.tag == target.tag)
 				{
 					return true;
 				}
@@ -254,7 +253,7 @@ public class StaticEnemyStand : MonoBehaviour
 		{
 			MonoBehaviour.print("returning");
 			this.actionState = StaticEnemyStand.Action.returning;
-			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, new AiLocomotion.OnLocDelegate(this.LocomotionComplete), "correr");
+			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, this.LocomotionComplete, "correr");
 		}
 		if (this.actionState == StaticEnemyStand.Action.searchPosition && !inSigth)
 		{
@@ -264,7 +263,7 @@ public class StaticEnemyStand : MonoBehaviour
 			{
 				this.anim.Play("idle_buscando", PlayMode.StopAll);
 			}
-			this.locomotion.StartSearch(new AiLocomotion.OnLocDelegate(this.LocomotionComplete));
+			this.locomotion.StartSearch(this.LocomotionComplete);
 		}
 	}
 	private void Attack()
@@ -279,9 +278,9 @@ public class StaticEnemyStand : MonoBehaviour
 			if (this.springfield.readyToShoot){
 				if(this.springfield.GetBulletsLeft() > 0){
 					this.anim.CrossFade("dis_pie", 0.3f, PlayMode.StopAll);
-					Vector3 position = this.target.position;
-                    position.y += this.offset;
-                    springfield.Fire(position);
+					Vector3 aimPoint = this.target.position;
+                    aimPoint.y += this.offset;
+                    springfield.Fire(aimPoint);
                     base.audio.PlayOneShot(shoot);
 				}
                 else

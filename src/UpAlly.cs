@@ -45,7 +45,7 @@ public class UpAlly : MonoBehaviour
 		animate = base.GetComponent<AnimationController>();
 		// An object tagged "LevelController" carrying LevelController5 must exist at Awake.
 		GameObject levelController = GameObject.FindWithTag("LevelController");
-		this.id = levelController.GetComponent<LevelController5>().Register(new LevelController5.OnNewAction(this.NotifierLevel), "ally");
+		this.id = levelController.GetComponent<LevelController5>().Register(this.NotifierLevel, "ally");
 	}
 	private void Start()
 	{
@@ -64,25 +64,23 @@ public class UpAlly : MonoBehaviour
             return;
         }
         this.actionState = UpAlly.Action.runing;
-        this.locomotion.PathToTarget(this.waypoints[this.posWaypoint].transform.position, "Waypoint", true, new AiLocomotion.OnLocDelegate(this.LocomotionComplete), "correr");
+        this.locomotion.PathToTarget(this.waypoints[this.posWaypoint].transform.position, "Waypoint", true, this.LocomotionComplete, "correr");
     }
 	public void LocomotionComplete(string notifying)
 	{
 		this.actionState = UpAlly.Action.idle;
 		if (this.posWaypoint < this.waypoints.Length - 1)
 		{
-			bool flag = false;
-			int[] array = this.consecutiveWaypoints;
-			for (int i = 0; i < array.Length; i++)
+			bool consecutive = false;
+			for (int i = 0; i < this.consecutiveWaypoints.Length; i++)
 			{
-				int num = array[i];
-				if (num == this.posWaypoint)
+				if (this.consecutiveWaypoints[i] == this.posWaypoint)
 				{
-					flag = true;
+					consecutive = true;
 					break;
 				}
 			}
-			if (flag)
+			if (consecutive)
 			{
 				this.NextWayPoint();
 			}
