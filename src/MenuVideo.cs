@@ -159,25 +159,25 @@ public class MenuVideo : MonoBehaviour {
 	private void CorrectScroll() {
 		// Splits 0 to 1 into thirds: 0.2 gives Fastest and 0, 0.5 gives Simple and 0.45, 0.8 gives
 		// Fantastic and 1. A value below 0 fails the first two tests and also ends in Fantastic.
-		QualityLevel aux = QualityLevel.Simple;
+		QualityLevel quality = QualityLevel.Simple;
 		if(newCalidad >= 0 && newCalidad <= 0.33) {
-			aux = QualityLevel.Fastest;
+			quality = QualityLevel.Fastest;
 		} else if(newCalidad > 0.33 && newCalidad <= 0.66) {
-			aux = QualityLevel.Simple;
+			quality = QualityLevel.Simple;
 		} else {
-			aux = QualityLevel.Fantastic;
+			quality = QualityLevel.Fantastic;
 		}
 		
-		if(aux == QualityLevel.Fastest) {
+		if(quality == QualityLevel.Fastest) {
 			newCalidad = 0;
-		} else if(aux == QualityLevel.Simple) {
+		} else if(quality == QualityLevel.Simple) {
 			newCalidad = 0.45f;
-		} else if(aux == QualityLevel.Fantastic) {
+		} else if(quality == QualityLevel.Fantastic) {
 			newCalidad = 1;
 		}
 		
-		if(aux != calidad) {
-			calidad = aux;
+		if(quality != calidad) {
+			calidad = quality;
 			QualitySettings.currentLevel = calidad;	
 			print(QualitySettings.currentLevel);
 		}

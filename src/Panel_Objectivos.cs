@@ -54,10 +54,9 @@ public class Panel_Objectivos : MonoBehaviour {
 			Rect rect = new Rect (563, 0, 237, 200);
 			GUI.DrawTexture(rect,background);
 			
-			float length = description.Length;
 			float space;
 			
-			for(int i=0; i<length; i++){
+			for(int i=0; i<description.Length; i++){
 				if(secundario[i] && i>0){
 					space = 15;
 				}else{

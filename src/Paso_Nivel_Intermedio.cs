@@ -46,16 +46,16 @@ public class Paso_Nivel_Intermedio : MonoBehaviour {
 			{
 				if(dist <= radio)
 				{
-					GameObject testObject = GameObject.FindWithTag("GameControl");
+					GameObject gameControl = GameObject.FindWithTag("GameControl");
 					
 					if(!endLevel)
 					{
 						// RequireReceiver makes a missing UpdateDestroyPlayer handler an error.
-						testObject.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+						gameControl.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 					}
 					else
 					{
-						testObject.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);
+						gameControl.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);
 					}
 					DontDestroyOnLoad(player);
 					Application.LoadLevel(levelName);

@@ -37,7 +37,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 	
 	/// <summary>
 	/// The name being typed. OnGUI clears it when Return is released, after that release has
-	/// acted, while flag holds the text field's latest returned value, which is what WriteData
+	/// acted, while nombre holds the text field's latest returned value, which is what WriteData
 	/// saves.
 	/// </summary>
 	private string ident = string.Empty;			
@@ -51,10 +51,10 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 	/// Earlier saves, read once in Start and written back after the new entry.
 	/// </summary>
 	private List<SaveData> datos;
-	private string flag;
+	private string nombre;
 	
 	public void Start() {
-		flag = string.Empty;
+		nombre = string.Empty;
 		finishWrite = false;
 		watting = false;
 		backRect = new Rect(0, 0, pausaBackground.width, pausaBackground.height);	
@@ -217,7 +217,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 			first = false;
 		} else {
         	ident =  GUI.TextField(new Rect(216, 302, 368, 30), ident, 15, textFieldStyle);
-			flag = ident;
+			nombre = ident;
 		}
 		
 		
@@ -292,7 +292,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		string tempDate = string.Empty;
 		string tempLevel = string.Empty;
 		string tempScene = string.Empty;
-		string trash = string.Empty;
+		string playerLine = string.Empty;
 		int tempPlayer = 1;
 		
 		// The path is relative to the working directory. With no file there are no earlier saves.
@@ -326,10 +326,10 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 					switchRead++;
 					break;
 				case 4:
-					trash = linea.Substring(8);
-					trash = trash.Remove(trash.Length - 9);
+					playerLine = linea.Substring(8);
+					playerLine = playerLine.Remove(playerLine.Length - 9);
 					// int.Parse throws if the Player text is not a whole number.
-					tempPlayer = int.Parse(trash);
+					tempPlayer = int.Parse(playerLine);
 					switchRead++;
 					break;
 				case 5:
@@ -354,24 +354,20 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 	
 	// Sobreescribe el archivo
 	private void WriteData() {
-		string name = string.Empty;
-		
 		// Creating the writer empties Save/Save.xml before anything is written, so the earlier
 		// saves survive only through datos.
 		StreamWriter archivo = new StreamWriter("Save/Save.xml");
-		
-		name = flag;
 		
 		string level = string.Empty;
 		
 		// Obtengo el nombre de la escena actual
 		string scene = Application.loadedLevelName;
 		// Se queda solo con una parte del String {"nivel" _ "nro"}
-		string[] split1 = scene.Split('_');
+		string[] split = scene.Split('_');
 		// Keeps the text before the first underscore and adds the Loading_ prefix: a scene named
 		// Nivel2_3 becomes Loading_Nivel2, which also selects the level title below. A name with
 		// no underscore is used whole.
-		scene = split1[0]; // Guardo el primer split
+		scene = split[0]; // Guardo el primer split
 		scene = "Loading_"+scene; // Le agrego el complemento de Loading_
 		
 		string date = System.DateTime.Now.ToString();
@@ -408,7 +404,7 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		// Escribe la primera data
 		archivo.WriteLine("<Data>");
 			archivo.Write("<Name>");
-				archivo.Write(name);
+				archivo.Write(nombre);
 			archivo.WriteLine("</Name>");
 			archivo.Write("<Level>");
 				archivo.Write(level);

@@ -50,8 +50,8 @@ public class PauseMainMenu : MonoBehaviour {
 		
 		current = Scene.PausePrincipal;
 		
-		GameObject GameControl = GameObject.FindWithTag("GameControl");
-		GameControl.SendMessage("RegisterMenu", gameObject, SendMessageOptions.DontRequireReceiver);
+		GameObject gameControl = GameObject.FindWithTag("GameControl");
+		gameControl.SendMessage("RegisterMenu", gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public void OpenMenu() {

@@ -422,12 +422,12 @@ public class PauseMenuCargar : MonoBehaviour {
 	
 	public void ButtonAction(string newAction) {
 		if (newAction == "Cargar") {
-			GameObject GameControl = GameObject.FindWithTag("GameControl");
-			GameControl.SendMessage("CanPlayer", datos[selected].Player, SendMessageOptions.DontRequireReceiver);
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
+			gameControl.SendMessage("CanPlayer", datos[selected].Player, SendMessageOptions.DontRequireReceiver);
 			
 			// Time is restored before loading, since the pause set it to 0.
 			Time.timeScale = 1;
-			GameControl.SendMessage("LoadLevel", datos[selected].Scene, SendMessageOptions.DontRequireReceiver);
+			gameControl.SendMessage("LoadLevel", datos[selected].Scene, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 	

@@ -141,7 +141,7 @@ public class PauseMenuGuardar : MonoBehaviour {
 		datos.Clear();
 		int control = 1;
 		string linea = string.Empty;
-		string nombre = string.Empty, nivel = string.Empty, fecha = string.Empty, escena = string.Empty, fechac = string.Empty;
+		string nombre = string.Empty, nivel = string.Empty, fecha = string.Empty, escena = string.Empty;
 		int player = 1;
 		// With no file there is nothing to list; a file that ends early stops the reading there, and
 		// the reader is closed however reading ends.
@@ -161,8 +161,8 @@ public class PauseMenuGuardar : MonoBehaviour {
 					control++;
 					break;
 				case 2:
-					fechac = linea.Substring(7);
-					fechac = fechac.Remove(fechac.Length - 8);
+					nivel = linea.Substring(7);
+					nivel = nivel.Remove(nivel.Length - 8);
 					control++;
 					break;
 				case 3:
@@ -184,7 +184,7 @@ public class PauseMenuGuardar : MonoBehaviour {
 					control = 1;
 					SaveData load = new SaveData();
 					load.Name = nombre;
-					load.Level = fechac;
+					load.Level = nivel;
 					load.Date = fecha;
 					load.Player = player;
 					load.Scene = escena;

@@ -228,8 +228,8 @@ public class PauseMenuPrinc : MonoBehaviour {
 			// LoadLevel is sent to the GameControl object, and RequireReceiver makes Unity log an
 			// error if nothing handles the message.
 			string levelName = Application.loadedLevelName;
-			string[] levelNameTool = levelName.Split('_');
-			levelName = levelNameTool[0];
+			string[] split = levelName.Split('_');
+			levelName = split[0];
 			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			Time.timeScale = 1;
 			gameControl.SendMessage("LoadLevel",levelName,SendMessageOptions.RequireReceiver);

@@ -110,25 +110,25 @@ public class PauseMenuVideo : MonoBehaviour {
 	/// 1.
 	/// </summary>
 	void CorrectScroll(){
-		QualityLevel test = QualityLevel.Simple;
+		QualityLevel quality = QualityLevel.Simple;
 		if (newCalidad >= 0.0f && newCalidad <= 0.33){
-			test = QualityLevel.Fastest;
+			quality = QualityLevel.Fastest;
 		} else if (newCalidad > 0.33 && newCalidad <= 0.66){
-			test = QualityLevel.Simple;
+			quality = QualityLevel.Simple;
 		} else {
-			test = QualityLevel.Fantastic;
+			quality = QualityLevel.Fantastic;
 		}
-		if (test == QualityLevel.Fastest){
+		if (quality == QualityLevel.Fastest){
 			newCalidad = 0.0f;
-		} else if (test == QualityLevel.Simple){
+		} else if (quality == QualityLevel.Simple){
 			newCalidad = 0.45f;
-		} else if (test == QualityLevel.Fantastic){
+		} else if (quality == QualityLevel.Fantastic){
 			newCalidad = 1.0f;
 		}
 		// QualitySettings is written only when the band differs from the level last applied, so
 		// releasing the mouse inside the same band changes nothing.
-		if (test != calidad){
-			calidad = test;
+		if (quality != calidad){
+			calidad = quality;
 			QualitySettings.currentLevel = calidad;
 			print(QualitySettings.currentLevel);
 		}

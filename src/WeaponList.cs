@@ -38,7 +38,7 @@ public class WeaponList : MonoBehaviour {
 	public int pos_a=-1;
 
 	private Animation anims;
-	private float _firedelyad = 0.5f;
+	private float _fireDelay = 0.5f;
 
 	[HideInInspector]
 	public string category="";
@@ -340,10 +340,10 @@ public class WeaponList : MonoBehaviour {
 				 if (list[pos_a].id == 5)
 				 {
 				   audio.PlayOneShot(list[pos_a].shoot[0]);
-				   yield return new WaitForSeconds(_firedelyad);
+				   yield return new WaitForSeconds(_fireDelay);
 				   (list[pos_a] as CoctelMolotov).SetFire(true);
 				   delay = 2.0f;
-				   yield return new WaitForSeconds(delay-_firedelyad); 
+				   yield return new WaitForSeconds(delay-_fireDelay); 
 				   (list[pos_a] as CoctelMolotov).SetFire(false);
 				   list[pos_a].Fire();
 				   audio.PlayOneShot(list[pos_a].shoot[1]);

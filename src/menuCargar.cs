@@ -264,16 +264,13 @@ public class MenuCargar : MonoBehaviour {
 		
 		int state = 1;
 		
-		string tempName = string.Empty;
+		string line = string.Empty;
 		string name = string.Empty;
 		
-		string tempScene = string.Empty;
 		string scene = string.Empty;
 		
-		string tempDate = string.Empty;
 		string date = string.Empty;
 		
-		string tempLevel = string.Empty;
 		string level = string.Empty;
 		
 		string tempPlayer = string.Empty;
@@ -286,10 +283,10 @@ public class MenuCargar : MonoBehaviour {
 			return;
 		}
 		using StreamReader reader = new StreamReader("Save/Save.xml");
-		while(tempName != null && tempName != "</Data>") {
-			tempName = reader.ReadLine();
+		while(line != null && line != "</Data>") {
+			line = reader.ReadLine();
 			
-			if(tempName != null && tempName != "<Data>" && tempName != "</Data>") {
+			if(line != null && line != "<Data>" && line != "</Data>") {
 				//state 1 = name
 				//state 2 = Level
 				//state 3 = Date
@@ -302,33 +299,33 @@ public class MenuCargar : MonoBehaviour {
 				// spaces.
 				case 1:
 					//<Name>...</Name>
-					name = tempName.Substring(6);
+					name = line.Substring(6);
 					name = name.Remove(name.Length - 7);
 					state++;
 					break;
 				case 2:
 					//<Level>...</Level>
-					level = tempName.Substring(7);
+					level = line.Substring(7);
 					level = level.Remove(level.Length - 8);
 					state++;
 					break;
 				case 3:
 					//<Date>...</Date>
-					date = tempName.Substring(6);
+					date = line.Substring(6);
 					date = date.Remove(date.Length - 7);
 					state++;
 					break;
 				case 4:
 					// Player lines are <Player>...</Player>, with tags of 8 and 9 characters, and
 					// the value must parse as an int.
-					tempPlayer = tempName.Substring(8);
+					tempPlayer = line.Substring(8);
 					tempPlayer = tempPlayer.Remove(tempPlayer.Length - 9);
 					player = int.Parse(tempPlayer);
 					state++;
 					break;
 				case 5:
 					//<Scene>...</Scene>
-					scene = tempName.Substring(7);
+					scene = line.Substring(7);
 					scene = scene.Remove(scene.Length - 8);
 					
 					// Scene closes a record, so the state returns to 1 for the next Name line.

@@ -45,10 +45,10 @@ public class MenuIdent : MonoBehaviour {
 	/// True until the first OnGUI pass, which clears ident instead of drawing the field.
 	/// </summary>
 	private bool first;
-	private string flag;
+	private string nombre;
 	
 	public void Start() {
-		flag = string.Empty;
+		nombre = string.Empty;
 		
 		menu = transform.root.GetComponent<MainMenu>();
 		
@@ -206,7 +206,7 @@ public class MenuIdent : MonoBehaviour {
 		} else {
 			// The text is capped at 30 characters.
 			ident = GUI.TextField(new Rect(216, 330, 368, 30), ident, 30, textFieldStyle);
-			flag = ident;
+			nombre = ident;
 		}
 		
 		// Any event with the Return key code clears the text; the next Update sees the length drop
