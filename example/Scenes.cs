@@ -65,9 +65,9 @@ public static class Scenes
 		return btn;
 	}
 
-	private static Btn B(string name, float x, float y, Scene link = Scene.None, string action = "") { return Button<Btn>(name, x, y, link, action); }
+	private static Btn NewBtn(string name, float x, float y, Scene link = Scene.None, string action = "") { return Button<Btn>(name, x, y, link, action); }
 
-	private static BtnDisable D(string name, float x, float y, Scene link = Scene.None, string action = "") { return Button<BtnDisable>(name, x, y, link, action); }
+	private static BtnDisable NewBtnDisable(string name, float x, float y, Scene link = Scene.None, string action = "") { return Button<BtnDisable>(name, x, y, link, action); }
 
 	private static void GameControlObject() { Add<GameControl>(Obj("GameControl", null, "GameControl")); }
 
@@ -86,12 +86,12 @@ public static class Scenes
 		menu.principal = Screen<MenuPrincipal>(t, true, s => {
 			s.background = Tex("menu_background");
 			s.exitBackground = Tex("exit_popup", 400, 200);
-			s.aceptar = B("exit_aceptar", 250, 120, Scene.None, "AceptarExit");
-			s.cancelar = B("exit_cancelar", 250, 170, Scene.None, "CancelarExit");
+			s.aceptar = NewBtn("exit_aceptar", 250, 120, Scene.None, "AceptarExit");
+			s.cancelar = NewBtn("exit_cancelar", 250, 170, Scene.None, "CancelarExit");
 			s.buttons = new[] {
-				B("nueva_partida", 300, 200, Scene.Perfil), B("cargar_partida", 300, 250, Scene.Cargar),
-				B("opciones", 300, 300, Scene.Opciones), B("creditos", 300, 350, Scene.Creditos),
-				B("salir", 300, 400, Scene.None, "Salir") };
+				NewBtn("nueva_partida", 300, 200, Scene.Perfil), NewBtn("cargar_partida", 300, 250, Scene.Cargar),
+				NewBtn("opciones", 300, 300, Scene.Opciones), NewBtn("creditos", 300, 350, Scene.Creditos),
+				NewBtn("salir", 300, 400, Scene.None, "Salir") };
 		});
 		menu.perfil = Screen<MenuPerfil>(t, false, s => {
 			s.background = Tex("perfil_background");
@@ -99,14 +99,14 @@ public static class Scenes
 			s.selectRightUp = Tex("right", 30, 30); s.selectRightDown = Tex("right_down", 30, 30);
 			s.selectLeftUp = Tex("left", 30, 30); s.selectLeftDown = Tex("left_down", 30, 30);
 			s.backScreen = Scene.Principal;
-			s.buttons = new[] { B("perfil_aceptar", 500, 500, Scene.None, "Aceptar"), B("perfil_atras", 100, 500, Scene.Principal) };
+			s.buttons = new[] { NewBtn("perfil_aceptar", 500, 500, Scene.None, "Aceptar"), NewBtn("perfil_atras", 100, 500, Scene.Principal) };
 		});
 		menu.ident = Screen<MenuIdent>(t, false, s => {
 			s.textFieldStyle = new GUIStyle();
 			s.background = Tex("ident_background");
 			s.backScreen = Scene.Perfil;
-			s.cancelar = B("ident_cancelar", 100, 500, Scene.Perfil);
-			s.aceptar = D("ident_aceptar", 500, 500, Scene.None, "Aceptar");
+			s.cancelar = NewBtn("ident_cancelar", 100, 500, Scene.Perfil);
+			s.aceptar = NewBtnDisable("ident_aceptar", 500, 500, Scene.None, "Aceptar");
 		});
 		menu.cargar = Screen<MenuCargar>(t, false, s => {
 			s.pausaBackground = Tex("cargar_background");
@@ -114,32 +114,32 @@ public static class Scenes
 			s.arrowUp = Tex("arrow_up", 20, 20); s.arrowUpDown = Tex("arrow_up_down", 20, 20);
 			s.arrowDown = Tex("arrow_down", 20, 20); s.arrowDownDown = Tex("arrow_down_down", 20, 20);
 			s.backScreen = Scene.Principal;
-			s.back = B("cargar_atras", 100, 500, Scene.Principal);
-			s.load = D("cargar_cargar", 500, 500, Scene.None, "Cargar");
+			s.back = NewBtn("cargar_atras", 100, 500, Scene.Principal);
+			s.load = NewBtnDisable("cargar_cargar", 500, 500, Scene.None, "Cargar");
 			s.labelStyle1 = new GUIStyle(); s.labelStyleRight = new GUIStyle();
 		});
 		menu.opciones = Screen<MenuOpciones>(t, false, s => {
 			s.pausaBackground = Tex("opciones_background");
 			s.backScreen = Scene.Principal;
-			s.buttons = new[] { B("opciones_video", 300, 250, Scene.OpcionesVideo), B("opciones_controles", 300, 300, Scene.OpcionesControles), B("opciones_atras", 300, 350, Scene.Principal) };
+			s.buttons = new[] { NewBtn("opciones_video", 300, 250, Scene.OpcionesVideo), NewBtn("opciones_controles", 300, 300, Scene.OpcionesControles), NewBtn("opciones_atras", 300, 350, Scene.Principal) };
 		});
 		menu.video = Screen<MenuVideo>(t, false, s => {
 			s.pausaBackground = Tex("video_background");
 			s.scrollX = 150; s.scrollY = 300;
 			s.backScreen = Scene.Opciones;
-			s.back = B("video_atras", 100, 500, Scene.Opciones);
+			s.back = NewBtn("video_atras", 100, 500, Scene.Opciones);
 		});
 		menu.controles = Screen<MenuControles>(t, false, s => {
 			s.pausaBackground = Tex("controles_background");
 			s.movimiento = Tex("movimiento", 512, 317); s.mirar = Tex("mirar", 512, 317); s.atacar = Tex("atacar", 512, 317); s.otros = Tex("otros", 512, 317);
 			s.backScreen = Scene.Opciones;
-			s.buttons = new[] { B("movimiento", 20, 200, Scene.None, "Movimiento"), B("mirar", 20, 250, Scene.None, "Mirar"), B("atacar", 20, 300, Scene.None, "Atacar"), B("otros", 20, 350, Scene.None, "Otros"), B("controles_atras", 20, 500, Scene.Opciones) };
+			s.buttons = new[] { NewBtn("movimiento", 20, 200, Scene.None, "Movimiento"), NewBtn("mirar", 20, 250, Scene.None, "Mirar"), NewBtn("atacar", 20, 300, Scene.None, "Atacar"), NewBtn("otros", 20, 350, Scene.None, "Otros"), NewBtn("controles_atras", 20, 500, Scene.Opciones) };
 		});
 		menu.creditos = Screen<MenuCreditos>(t, false, s => {
 			s.background = Tex("creditos_background");
 			s.video = new MovieTexture { name = "creditos_video", duration = 30 };
 			s.backScreen = Scene.Principal;
-			s.back = B("creditos_atras", 100, 500, Scene.None, "Atras");
+			s.back = NewBtn("creditos_atras", 100, 500, Scene.None, "Atras");
 		});
 	}
 
@@ -421,41 +421,41 @@ public static class Scenes
 		Transform t = root.transform;
 		menu.pausePrinc = Screen<PauseMenuPrinc>(t, false, s => {
 			s.pausaBackground = Tex("pausa_background"); s.exitBackground = Tex("pausa_salir", 400, 200);
-			s.aceptar = B("pausa_aceptar", 250, 120, Scene.None, "AceptarExit"); s.cancelar = B("pausa_cancelar", 250, 170, Scene.None, "CancelarExit");
+			s.aceptar = NewBtn("pausa_aceptar", 250, 120, Scene.None, "AceptarExit"); s.cancelar = NewBtn("pausa_cancelar", 250, 170, Scene.None, "CancelarExit");
 			s.buttons = new[] {
-				B("continuar", 300, 150, Scene.None, "Continuar"), B("guardar", 300, 200, Scene.PauseGuardar), B("cargar", 300, 250, Scene.PauseCargar),
-				B("opciones", 300, 300, Scene.PauseOpciones), B("reiniciar", 300, 350, Scene.None, "Reiniciar"), B("salir", 300, 400, Scene.None, "Salir") };
+				NewBtn("continuar", 300, 150, Scene.None, "Continuar"), NewBtn("guardar", 300, 200, Scene.PauseGuardar), NewBtn("cargar", 300, 250, Scene.PauseCargar),
+				NewBtn("opciones", 300, 300, Scene.PauseOpciones), NewBtn("reiniciar", 300, 350, Scene.None, "Reiniciar"), NewBtn("salir", 300, 400, Scene.None, "Salir") };
 		});
 		menu.pauseGuardar = Screen<PauseMenuGuardar>(t, false, s => {
 			s.pausaBackground = Tex("guardar_background"); s.selectedTexture = Tex("selected", 570, 20); s.focusTextured = Tex("focus", 570, 20);
 			s.arrowUp = Tex("arrow_up", 20, 20); s.arrowUpDown = Tex("arrow_up_down", 20, 20); s.arrowDown = Tex("arrow_down", 20, 20); s.arrowDownDown = Tex("arrow_down_down", 20, 20);
 			s.backScreen = Scene.PausePrincipal;
-			s.newSave = B("nueva", 100, 500, Scene.PauseGuardarNueva); s.back = B("guardar_atras", 550, 500, Scene.PausePrincipal);
-			s.deleteSave = D("eliminar", 325, 500, Scene.None, "Eliminar");
+			s.newSave = NewBtn("nueva", 100, 500, Scene.PauseGuardarNueva); s.back = NewBtn("guardar_atras", 550, 500, Scene.PausePrincipal);
+			s.deleteSave = NewBtnDisable("eliminar", 325, 500, Scene.None, "Eliminar");
 			s.labelStyle1 = new GUIStyle(); s.labelStyleRight = new GUIStyle();
 		});
 		menu.pauseNueva = Screen<PausaMenuGuardarNueva>(t, false, s => {
 			s.pausaBackground = Tex("nueva_background"); s.backScreen = Scene.PauseGuardar; s.textFieldStyle = new GUIStyle();
-			s.cancelar = B("nueva_cancelar", 100, 500, Scene.PauseGuardar); s.guardar = D("nueva_guardar", 500, 500, Scene.PauseGuardar, "Guardar");
+			s.cancelar = NewBtn("nueva_cancelar", 100, 500, Scene.PauseGuardar); s.guardar = NewBtnDisable("nueva_guardar", 500, 500, Scene.PauseGuardar, "Guardar");
 		});
 		menu.pauseCargar = Screen<PauseMenuCargar>(t, false, s => {
 			s.pausaBackground = Tex("cargar_background"); s.selectedTexture = Tex("selected", 570, 20); s.focusTextured = Tex("focus", 570, 20);
 			s.arrowUp = Tex("arrow_up", 20, 20); s.arrowUpDown = Tex("arrow_up_down", 20, 20); s.arrowDown = Tex("arrow_down", 20, 20); s.arrowDownDown = Tex("arrow_down_down", 20, 20);
 			s.backScreen = Scene.PausePrincipal;
-			s.back = B("cargar_atras", 100, 500, Scene.PausePrincipal); s.load = D("cargar_cargar", 500, 500, Scene.None, "Cargar");
+			s.back = NewBtn("cargar_atras", 100, 500, Scene.PausePrincipal); s.load = NewBtnDisable("cargar_cargar", 500, 500, Scene.None, "Cargar");
 			s.labelStyle1 = new GUIStyle(); s.labelStyleRight = new GUIStyle();
 		});
 		menu.pauseOpciones = Screen<PauseMenuOpciones>(t, false, s => {
 			s.pausaBackground = Tex("opciones_background"); s.backScreen = Scene.PausePrincipal;
-			s.buttons = new[] { B("audio", 300, 200, Scene.PauseAudio), B("video", 300, 250, Scene.PauseVideo), B("controles", 300, 300, Scene.PauseControles), B("opciones_atras", 300, 350, Scene.PausePrincipal) };
+			s.buttons = new[] { NewBtn("audio", 300, 200, Scene.PauseAudio), NewBtn("video", 300, 250, Scene.PauseVideo), NewBtn("controles", 300, 300, Scene.PauseControles), NewBtn("opciones_atras", 300, 350, Scene.PausePrincipal) };
 		});
-		menu.pauseAudio = Screen<PauseMenuAudio>(t, false, s => { s.pausaBackground = Tex("audio_background"); s.scrollX = 150; s.scrollY = 300; s.backScreen = Scene.PauseOpciones; s.back = B("audio_atras", 100, 500, Scene.PauseOpciones); });
-		menu.pauseVideo = Screen<PauseMenuVideo>(t, false, s => { s.pausaBackground = Tex("video_background"); s.scrollX = 150; s.scrollY = 300; s.backScreen = Scene.PauseOpciones; s.back = B("video_atras", 100, 500, Scene.PauseOpciones); });
+		menu.pauseAudio = Screen<PauseMenuAudio>(t, false, s => { s.pausaBackground = Tex("audio_background"); s.scrollX = 150; s.scrollY = 300; s.backScreen = Scene.PauseOpciones; s.back = NewBtn("audio_atras", 100, 500, Scene.PauseOpciones); });
+		menu.pauseVideo = Screen<PauseMenuVideo>(t, false, s => { s.pausaBackground = Tex("video_background"); s.scrollX = 150; s.scrollY = 300; s.backScreen = Scene.PauseOpciones; s.back = NewBtn("video_atras", 100, 500, Scene.PauseOpciones); });
 		menu.pauseControles = Screen<PauseMenuControles>(t, false, s => {
 			s.pausaBackground = Tex("controles_background");
 			s.movimiento = Tex("movimiento", 512, 317); s.mirar = Tex("mirar", 512, 317); s.atacar = Tex("atacar", 512, 317); s.otros = Tex("otros", 512, 317);
 			s.backScreen = Scene.PauseOpciones;
-			s.buttons = new[] { B("movimiento", 20, 200, Scene.None, "Movimiento"), B("mirar", 20, 250, Scene.None, "Mirar"), B("atacar", 20, 300, Scene.None, "Atacar"), B("otros", 20, 350, Scene.None, "Otros"), B("controles_atras", 20, 500, Scene.PauseOpciones) };
+			s.buttons = new[] { NewBtn("movimiento", 20, 200, Scene.None, "Movimiento"), NewBtn("mirar", 20, 250, Scene.None, "Mirar"), NewBtn("atacar", 20, 300, Scene.None, "Atacar"), NewBtn("otros", 20, 350, Scene.None, "Otros"), NewBtn("controles_atras", 20, 500, Scene.PauseOpciones) };
 		});
 	}
 }
