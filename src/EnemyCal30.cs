@@ -55,9 +55,9 @@ public class EnemyCal30 : MonoBehaviour {
 	void Awake(){
 		anim = GetComponentInChildren<Animation>();
 		tr = transform;
-		GameObject enemy = GameObject.FindWithTag("Player");
-		if (enemy != null) {
-			target = enemy.transform;
+		GameObject player = GameObject.FindWithTag("Player");
+		if (player != null) {
+			target = player.transform;
 		}
 		machineGun = GetComponentInChildren<MachineGun>();
 	}
@@ -69,9 +69,9 @@ public class EnemyCal30 : MonoBehaviour {
 			anim.CrossFade("apuntar", 0.3f, PlayMode.StopAll);
 				
 		} else {
-			GameObject enemy = GameObject.FindWithTag("Player");
-			if (enemy != null) {
-				target = enemy.transform;
+			GameObject player = GameObject.FindWithTag("Player");
+			if (player != null) {
+				target = player.transform;
 			}
 		}
 		
@@ -119,9 +119,9 @@ public class EnemyCal30 : MonoBehaviour {
 				}
 			}
 		} else {
-			GameObject enemy = GameObject.FindWithTag("Player");
-			if (enemy != null) {
-				target = enemy.transform;
+			GameObject player = GameObject.FindWithTag("Player");
+			if (player != null) {
+				target = player.transform;
 			}
 		}
 		
