@@ -55,13 +55,13 @@ public class Final_Nivel : MonoBehaviour {
 		player = GameObject.FindWithTag("Player");
 		
 		if(player != null){
-			GameObject obj = GameObject.FindWithTag("GameControl");
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			
 			if(!endLevel){
-				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
 			}else{
-				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 		}
 	}
@@ -77,13 +77,13 @@ public class Final_Nivel : MonoBehaviour {
 		}else{
 			player = GameObject.FindWithTag("Player");
 			
-			GameObject obj = GameObject.FindWithTag("GameControl");
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			
 			if(player != null && !endLevel){
-				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
 			}else if(player != null){
-				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 		}
 		
@@ -123,13 +123,13 @@ public class Final_Nivel : MonoBehaviour {
 		// done in Awake once a player is found.
 		player = GameObject.FindWithTag("Player");
 			
-			GameObject obj = GameObject.FindWithTag("GameControl");
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			
 			if(player != null && !endLevel){
-				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
 			}else if(player != null){
-				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 	      }
 	}

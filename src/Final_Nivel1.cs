@@ -52,13 +52,13 @@ public class Final_Nivel1 : MonoBehaviour {
 		player = GameObject.FindWithTag("Player");
 		
 		if(player != null){
-			GameObject obj = GameObject.FindWithTag("GameControl");
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			
 			if(!endLevel){
-				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
 			}else{
-				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 		}
 	}
@@ -82,13 +82,13 @@ public class Final_Nivel1 : MonoBehaviour {
 			player = GameObject.FindWithTag("Player");
 			
 			if(player != null){
-				GameObject obj = GameObject.FindWithTag("GameControl");
+				GameObject gameControl = GameObject.FindWithTag("GameControl");
 				
 				if(!endLevel){
-					obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+					gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 					DontDestroyOnLoad(player);
 				}else{
-					obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+					gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 				}
 				
 				playerPos = player.transform.position;

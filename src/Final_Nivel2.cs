@@ -51,13 +51,13 @@ using UnityEngine;
 		player = GameObject.FindWithTag("Player");
 		
 		if(player != null){
-			GameObject obj = GameObject.FindWithTag("GameControl");
+			GameObject gameControl = GameObject.FindWithTag("GameControl");
 			
 			if(!endLevel){
-				obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 			    DontDestroyOnLoad(player);
 			}else{
-				obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+				gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 			}
 		}
 	}
@@ -81,13 +81,13 @@ using UnityEngine;
 			player = GameObject.FindWithTag("Player");
 			
 			if(player != null){
-				GameObject obj = GameObject.FindWithTag("GameControl");
+				GameObject gameControl = GameObject.FindWithTag("GameControl");
 				
 				if(!endLevel){
-					obj.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
+					gameControl.transform.SendMessage("UpdateDestroyPlayer", false, SendMessageOptions.RequireReceiver);
 					DontDestroyOnLoad(player);
 				}else{
-					obj.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
+					gameControl.transform.SendMessage("UpdateDestroyPlayer", true, SendMessageOptions.RequireReceiver);	
 				}
 				
 				playerPos = player.transform.position;

@@ -339,13 +339,13 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 					
 					// CARGA DATOS
 					// Agrego todos los datos a la lista de datos
-					SaveData aux = new SaveData();
-					aux.Name = tempName;
-					aux.Level = tempLevel;
-					aux.Date = tempDate;
-					aux.Player = tempPlayer;
-					aux.Scene = tempScene;
-					datos.Add(aux);
+					SaveData dato = new SaveData();
+					dato.Name = tempName;
+					dato.Level = tempLevel;
+					dato.Date = tempDate;
+					dato.Player = tempPlayer;
+					dato.Scene = tempScene;
+					datos.Add(dato);
 					break;
 				}
 			}
@@ -397,9 +397,9 @@ public class PausaMenuGuardarNueva : MonoBehaviour {
 		// A one-element array is passed through SendMessage so the GetSelected2 receiver can store
 		// the player number in it. Arrays are references, so that write is visible here; if the
 		// receiver writes nothing, player stays 0.
-		int[] auxi = new int[1];
-		controlador.SendMessage("GetSelected2",auxi,SendMessageOptions.RequireReceiver);
-		int player = auxi[0];
+		int[] selected = new int[1];
+		controlador.SendMessage("GetSelected2",selected,SendMessageOptions.RequireReceiver);
+		int player = selected[0];
 					
 		// Escribe la primera data
 		archivo.WriteLine("<Data>");

@@ -278,10 +278,10 @@ public class PauseMenuCargar : MonoBehaviour {
 						step++;
 						break;
 					case 4:
-						string str = line.Substring(8);
-						str = str.Remove(str.Length - 9);
+						linePlayer = line.Substring(8);
+						linePlayer = linePlayer.Remove(linePlayer.Length - 9);
 						// The player field is cut by 8 and 9 characters and must hold an integer.
-						linePlayerInt = int.Parse(str);
+						linePlayerInt = int.Parse(linePlayer);
 						step++;
 						break;
 					case 5:
