@@ -98,9 +98,9 @@ public class CoctelMolotov : Weapon
 	{
 		_totalMolotov += pickup;
 		_totalMolotov = Mathf.Clamp(_totalMolotov, 0, _maxMolotov);
-		// The reserve is capped at _maxMolotov, e.g. 4 + 3 clamps to 5; the loaded slot becomes 1
-		// without drawing on the reserve.
-		_molotovLeft = 1;
+		// The reserve is capped at _maxMolotov, e.g. 4 + 3 clamps to 5; the loaded slot is filled
+		// with _molotovPerClip (1) without drawing on the reserve.
+		_molotovLeft = _molotovPerClip;
 	}
 	
 	public override float[] GetParameters()

@@ -79,7 +79,7 @@ public class GrenadeLob : Weapon
 	public override void SetAmmo(int pickup)
 	{
 		_totalGrenade = Mathf.Clamp(_totalGrenade + pickup, 0, _maxGrenade);
-		_grenadeLeft = 1;
+		_grenadeLeft = _grenadePerClip;
 	}
 	
 	public override float[] GetParameters()
