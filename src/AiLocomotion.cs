@@ -551,7 +551,7 @@ public class AiLocomotion : MonoBehaviour {
 		
 		Vector3 dir = this.path[pathIndex];
 		dir.y = tr.position.y;
-		Debug.DrawLine (base.transform.position, dir, Color.blue);
+		Debug.DrawLine (transform.position, dir, Color.blue);
 		
 		float n = pickNextWaypointDistance;
 		

@@ -31,8 +31,8 @@ public class Desembarco : MonoBehaviour
 	private bool firstCall;
 	private void Start()
 	{
-		this.anim = base.GetComponentInChildren<Animation>();
-		this.controller = base.GetComponent<CharacterController>();
+		this.anim = GetComponentInChildren<Animation>();
+		this.controller = GetComponent<CharacterController>();
 		currentAnim = defaultAnim;
 	}
 	private void Update()
@@ -67,7 +67,7 @@ public class Desembarco : MonoBehaviour
 	{
 		if (this.currentAnim != this.defaultAnim && this.atLeastOne)
 		{
-			MonoBehaviour.print("atleastone");
+			print("atleastone");
 			this.postponedAnim = this.changeAnimPoint[this.pathIndex];
 			if (this.postponedAnim == string.Empty)
 			{
@@ -101,7 +101,7 @@ public class Desembarco : MonoBehaviour
 		{
 			// Stop has already reset pathIndex to 0, so this places the character on the first
 			// waypoint and the walk begins again.
-			base.transform.position = this.waypoints[this.pathIndex].transform.position;
+			transform.position = this.waypoints[this.pathIndex].transform.position;
 			this.Resume();
 		}
 	}
@@ -130,16 +130,16 @@ public class Desembarco : MonoBehaviour
 			}
 		}
 		Vector3 currentPosition = this.waypoints[this.pathIndex].transform.position;
-		currentPosition.y = base.transform.position.y;
+		currentPosition.y = transform.position.y;
 		// Distances ignore height. With pickNextWaypointDistance 0.5, points within 0.5 units
 		// count as passed, and several close points can be passed in one frame.
-		while ((currentPosition - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.pickNextWaypointDistance)
+		while ((currentPosition - transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.pickNextWaypointDistance)
 		{
 			this.CheckAnim();
 			this.pathIndex++;
 			if (this.pathIndex >= this.waypoints.Length)
 			{
-				if ((currentPosition - base.transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.targetReached * (this.pickNextWaypointDistance * this.targetReached))
+				if ((currentPosition - transform.position).sqrMagnitude < this.pickNextWaypointDistance * this.targetReached * (this.pickNextWaypointDistance * this.targetReached))
 				{
 					this.EndOfPath();
 					return;
@@ -150,19 +150,19 @@ public class Desembarco : MonoBehaviour
 			else
 			{
 				currentPosition = this.waypoints[this.pathIndex].transform.position;
-				currentPosition.y = base.transform.position.y;
+				currentPosition.y = transform.position.y;
 			}
 		}
 
-		Vector3 dir = currentPosition - base.transform.position;
-		base.transform.rotation = Quaternion.Slerp(base.transform.rotation, Quaternion.LookRotation(dir), this.rotationSpeed * Time.deltaTime);
+		Vector3 dir = currentPosition - transform.position;
+		transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), this.rotationSpeed * Time.deltaTime);
 		// Keeps only the yaw so the body stays upright.
-		base.transform.eulerAngles = new Vector3(0f, base.transform.eulerAngles.y, 0f);
-		Vector3 forward = base.transform.forward;
+		transform.eulerAngles = new Vector3(0f, transform.eulerAngles.y, 0f);
+		Vector3 forward = transform.forward;
 		forward *= this.speed;
 		// Scales speed by how well the body faces the point: 0 at 90 degrees or more, and 0.5 at
 		// 60 degrees, so the character turns before it walks.
-		forward *= Mathf.Clamp01(Vector3.Dot(dir.normalized, base.transform.forward));
+		forward *= Mathf.Clamp01(Vector3.Dot(dir.normalized, transform.forward));
 		this.controller.SimpleMove(forward);
 	}
 }

@@ -48,7 +48,7 @@ public class StaticEnemyOfficial : MonoBehaviour
     /// recomputes it from the target's controller height.
     /// </summary>
     private float offset = 0.7f;
-	public StaticEnemyOfficial.Action actionState;
+	public Action actionState;
     private AiLocomotion locomotion;
 	private Animation anim;
 	private SpringfieldEnemy springfield;
@@ -67,15 +67,15 @@ public class StaticEnemyOfficial : MonoBehaviour
 
 	private void Awake()
 	{
-		this.locomotion = base.GetComponent<AiLocomotion>();
-		this.springfield = base.GetComponentInChildren<SpringfieldEnemy>();
-		this.anim = base.GetComponentInChildren<Animation>();
+		this.locomotion = GetComponent<AiLocomotion>();
+		this.springfield = GetComponentInChildren<SpringfieldEnemy>();
+		this.anim = GetComponentInChildren<Animation>();
         // Needs an object tagged "Player" to exist at Awake; with none, reading transform throws.
         target = GameObject.FindWithTag("Player").transform;
 	}
 	private void Start()
 	{
-		this.actionState = StaticEnemyOfficial.Action.idle;
+		this.actionState = Action.idle;
 	}
     private void Update()
     {
@@ -108,14 +108,14 @@ public class StaticEnemyOfficial : MonoBehaviour
                 
                 // The dead branch runs every frame: audio is silenced and deadTime, 10 seconds,
                 // counts down before the object is destroyed.
-                if (base.audio.isPlaying)
+                if (audio.isPlaying)
                 {
-                    base.audio.Stop();
+                    audio.Stop();
                 }
                 this.deadTime -= Time.deltaTime;
                 if (this.deadTime < 0f)
                 {
-                    UnityEngine.Object.Destroy(base.gameObject);
+                    Destroy(gameObject);
                 }
                 return;
             }
@@ -131,7 +131,7 @@ public class StaticEnemyOfficial : MonoBehaviour
             // isReload blocks new attacks for as long as the reload clip plays.
             if (this.inSigth && !this.isReload)
             {
-                this.actionState = StaticEnemyOfficial.Action.attacking;
+                this.actionState = Action.attacking;
                 this.Attack();
             }
         }
@@ -176,7 +176,7 @@ public class StaticEnemyOfficial : MonoBehaviour
 		{
 			if (this.InSight(current.transform))
 			{
-				float dist = Vector3.Distance(current.transform.position, base.transform.position);
+				float dist = Vector3.Distance(current.transform.position, transform.position);
 				if (dist < minimal)
 				{
 					result = current.transform;
@@ -207,14 +207,14 @@ public class StaticEnemyOfficial : MonoBehaviour
     }
 	private bool InSight(Transform target)
 	{
-		Vector3 direction = target.position - base.transform.position;
-		Vector3 forward = base.transform.forward;
+		Vector3 direction = target.position - transform.position;
+		Vector3 forward = transform.forward;
 		direction.y = 0f;
 		float angle = Vector3.Angle(forward, direction);
 		if (angle < this.fov)
 		{
 			RaycastHit hit;
-			Vector3 myCenter = base.transform.position;
+			Vector3 myCenter = transform.position;
 			Vector3 theirCenter = target.position;
 			myCenter.y += 2f;
             offset = 0.7f;
@@ -241,25 +241,25 @@ public class StaticEnemyOfficial : MonoBehaviour
 	/// </summary>
 	public void LocomotionComplete(string notifying)
 	{
-		if (this.actionState == StaticEnemyOfficial.Action.chasing)
+		if (this.actionState == Action.chasing)
 		{
-			this.actionState = StaticEnemyOfficial.Action.idle;
+			this.actionState = Action.idle;
 		}
-		if (this.actionState == StaticEnemyOfficial.Action.returning)
+		if (this.actionState == Action.returning)
 		{
-			MonoBehaviour.print("align");
+			print("align");
 			this.locomotion.AlignTo(this.StartPoint.transform);
 		}
-		if (this.actionState == StaticEnemyOfficial.Action.searching && !inSigth)
+		if (this.actionState == Action.searching && !inSigth)
 		{
-			MonoBehaviour.print("returning");
-			this.actionState = StaticEnemyOfficial.Action.returning;
+			print("returning");
+			this.actionState = Action.returning;
 			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, this.LocomotionComplete, "correr");
 		}
-		if (this.actionState == StaticEnemyOfficial.Action.searchPosition && !inSigth)
+		if (this.actionState == Action.searchPosition && !inSigth)
 		{
-			MonoBehaviour.print("start search");
-			this.actionState = StaticEnemyOfficial.Action.searching;
+			print("start search");
+			this.actionState = Action.searching;
 			if (!this.anim.IsPlaying("idlePie"))
 			{
 				this.anim.Play("idlePie", PlayMode.StopAll);
@@ -280,7 +280,7 @@ public class StaticEnemyOfficial : MonoBehaviour
 					Vector3 aimPoint = this.target.position;
 					aimPoint.y += this.offset;
 					this.springfield.Fire(aimPoint);
-                    base.audio.PlayOneShot(shoot);
+                    audio.PlayOneShot(shoot);
 				}
                 else
                 {
@@ -297,7 +297,7 @@ public class StaticEnemyOfficial : MonoBehaviour
         if(this.springfield.Reload())
         {
             this.isReload = true;
-            base.audio.PlayOneShot(reload);
+            audio.PlayOneShot(reload);
             this.anim.CrossFade("recargar_rodilla", 0.3f, PlayMode.StopAll);
             // Holds isReload for the full clip length, which keeps Update from calling Attack.
             yield return new WaitForSeconds(this.anim["recargar_rodilla"].length);
@@ -310,8 +310,8 @@ public class StaticEnemyOfficial : MonoBehaviour
         // Random.Range with int bounds excludes the upper bound, so any index of animsDie can be
         // picked; the array must not be empty.
         anim.CrossFade(animsDie[UnityEngine.Random.Range(0, animsDie.Length)], 0.3f, PlayMode.StopAll);
-        UnityEngine.Object.Destroy(base.GetComponent<AiLocomotion>());
-        UnityEngine.Object.Destroy(base.GetComponent<CharacterController>());
+        Destroy(GetComponent<AiLocomotion>());
+        Destroy(GetComponent<CharacterController>());
         dead = true;
 	}
 	public void InPain()

@@ -51,7 +51,7 @@ public class StaticEnemyStand : MonoBehaviour
     private float tempSightDist;
 	private bool dead;
     private float offset = 0.7f;
-	public StaticEnemyStand.Action actionState;
+	public Action actionState;
 	private AiLocomotion locomotion;
 	private Animation anim;
 	private SpringfieldEnemy springfield;
@@ -65,9 +65,9 @@ public class StaticEnemyStand : MonoBehaviour
 
 	private void Awake()
 	{
-        this.locomotion = base.GetComponent<AiLocomotion>();
-        this.springfield = base.GetComponentInChildren<SpringfieldEnemy>();
-        this.anim = base.GetComponentInChildren<Animation>();
+        this.locomotion = GetComponent<AiLocomotion>();
+        this.springfield = GetComponentInChildren<SpringfieldEnemy>();
+        this.anim = GetComponentInChildren<Animation>();
         GameObject player = GameObject.FindWithTag("Player");
         // A missing player leaves target null, and Update retries the lookup each frame.
         if (player)
@@ -77,7 +77,7 @@ public class StaticEnemyStand : MonoBehaviour
 	}
     private void Start()
     {
-        this.actionState = StaticEnemyStand.Action.idle;
+        this.actionState = Action.idle;
     }
 	private void Update()
 	{
@@ -86,14 +86,14 @@ public class StaticEnemyStand : MonoBehaviour
 		// A dead enemy only counts down, whether or not a player exists.
 		if (this.dead)
 		{
-			if (base.audio.isPlaying)
+			if (audio.isPlaying)
 			{
-				base.audio.Stop();
+				audio.Stop();
 			}
 			this.deadTime -= Time.deltaTime;
 			if (this.deadTime < 0f)
 			{
-				UnityEngine.Object.Destroy(base.gameObject);
+				Destroy(gameObject);
 			}
 			return;
 		}
@@ -109,7 +109,7 @@ public class StaticEnemyStand : MonoBehaviour
 		// Shooting needs sight and no reload or melee swing in progress.
 		if (this.inSigth && !this.isReload && !this.meleeAttack)
 		{
-			this.actionState = StaticEnemyStand.Action.attacking;
+			this.actionState = Action.attacking;
 			this.Attack();
 		}
         }
@@ -161,7 +161,7 @@ public class StaticEnemyStand : MonoBehaviour
 		{
 			if (this.InSight(current.transform))
 			{
-				float dist = Vector3.Distance(current.transform.position, base.transform.position);
+				float dist = Vector3.Distance(current.transform.position, transform.position);
 				if (dist < minimal)
 				{
 					result = current.transform;
@@ -197,14 +197,14 @@ public class StaticEnemyStand : MonoBehaviour
 	{
         if (target != null)
         {
-		Vector3 direction = target.position - base.transform.position;
-		Vector3 forward = base.transform.forward;
+		Vector3 direction = target.position - transform.position;
+		Vector3 forward = transform.forward;
 		direction.y = 0f;
 		float angle = Vector3.Angle(forward, direction);
 		if (angle < this.fov)
 		{
 			RaycastHit hit;
-			Vector3 myCenter = base.transform.position;
+			Vector3 myCenter = transform.position;
 			Vector3 theirCenter = target.position;
 			// Distance is measured in 3D before the eye and aim heights are added. Example: with
 			// sightDist 50 a target 49 units away passes, but after DecreaseVision only targets
@@ -240,25 +240,25 @@ public class StaticEnemyStand : MonoBehaviour
 	/// </summary>
 	public void LocomotionComplete(string notifying)
 	{
-		if (this.actionState == StaticEnemyStand.Action.chasing)
+		if (this.actionState == Action.chasing)
 		{
-			this.actionState = StaticEnemyStand.Action.idle;
+			this.actionState = Action.idle;
 		}
-		if (this.actionState == StaticEnemyStand.Action.returning)
+		if (this.actionState == Action.returning)
 		{
-			MonoBehaviour.print("align");
+			print("align");
 			this.locomotion.AlignTo(this.StartPoint.transform);
 		}
-		if (this.actionState == StaticEnemyStand.Action.searching && !inSigth)
+		if (this.actionState == Action.searching && !inSigth)
 		{
-			MonoBehaviour.print("returning");
-			this.actionState = StaticEnemyStand.Action.returning;
+			print("returning");
+			this.actionState = Action.returning;
 			this.locomotion.PathToTarget(this.StartPoint.transform.position, "Spot", true, this.LocomotionComplete, "correr");
 		}
-		if (this.actionState == StaticEnemyStand.Action.searchPosition && !inSigth)
+		if (this.actionState == Action.searchPosition && !inSigth)
 		{
-			MonoBehaviour.print("start search");
-			this.actionState = StaticEnemyStand.Action.searching;
+			print("start search");
+			this.actionState = Action.searching;
 			if (!this.anim.IsPlaying("idle_buscando"))
 			{
 				this.anim.Play("idle_buscando", PlayMode.StopAll);
@@ -270,7 +270,7 @@ public class StaticEnemyStand : MonoBehaviour
 	{
         if (this.target != null)
         {
-        MonoBehaviour.print(Vector3.Distance(transform.position, target.position));
+        print(Vector3.Distance(transform.position, target.position));
         float dist = Vector3.Distance(transform.position, target.position);
         if (this.attackRange > dist && Aim())
 		{
@@ -281,7 +281,7 @@ public class StaticEnemyStand : MonoBehaviour
 					Vector3 aimPoint = this.target.position;
                     aimPoint.y += this.offset;
                     springfield.Fire(aimPoint);
-                    base.audio.PlayOneShot(shoot);
+                    audio.PlayOneShot(shoot);
 				}
                 else
                 {
@@ -296,22 +296,22 @@ public class StaticEnemyStand : MonoBehaviour
 	}
     private IEnumerator AttackMelee()
     {
-        MonoBehaviour.print("dentro de ataque melee");
+        print("dentro de ataque melee");
         if (this.target != null)
         {
         this.meleeAttack = true;
         // The ray is built from the facing at the start of the swing and is sent with OnHit, even
         // if the enemy turns during the delay.
-        Vector3 direction = base.transform.TransformDirection(Vector3.forward);
-        Ray ray = new Ray(base.transform.position, direction);
+        Vector3 direction = transform.TransformDirection(Vector3.forward);
+        Ray ray = new Ray(transform.position, direction);
         float delay = 0.8f;
         anim.CrossFade("melee", 0.3f, PlayMode.StopAll);
         yield return new WaitForSeconds(delay);
         // Range is checked after the 0.8 second delay, so a player who steps beyond 2.5 units by
         // then hears only the slash.
-        if (this.meleeRange > Vector3.Distance(base.transform.position, this.target.position))
+        if (this.meleeRange > Vector3.Distance(transform.position, this.target.position))
         {
-            base.audio.PlayOneShot(this.hitMelee);
+            audio.PlayOneShot(this.hitMelee);
             // DontRequireReceiver lets these messages go unanswered without an error; ApplyDamage
             // carries meleeDamage, 50 by default.
             this.target.SendMessageUpwards("OnHit", ray, SendMessageOptions.DontRequireReceiver);
@@ -319,7 +319,7 @@ public class StaticEnemyStand : MonoBehaviour
         }
         else
         {
-            base.audio.PlayOneShot(this.slashMelee);
+            audio.PlayOneShot(this.slashMelee);
         }
         // Waits out the rest of the clip. Example: a 1.5 second clip gives 0.7 seconds more, so
         // meleeAttack clears as the clip ends.
@@ -332,7 +332,7 @@ public class StaticEnemyStand : MonoBehaviour
         if(this.springfield.Reload())
         {
             this.isReload = true;
-            base.audio.PlayOneShot(reload);
+            audio.PlayOneShot(reload);
             this.anim.CrossFade("recargar_pie", 0.3f, PlayMode.StopAll);
             // isReload stays true for the whole reload clip.
             yield return new WaitForSeconds(this.anim["recargar_pie"].length);
@@ -344,8 +344,8 @@ public class StaticEnemyStand : MonoBehaviour
         // dead is set last; from then on Update's dead branch silences audio and destroys the
         // object after 10 seconds.
         anim.CrossFade("morir_dePie", 0.3f, PlayMode.StopAll);
-        UnityEngine.Object.Destroy(base.GetComponent<AiLocomotion>());
-        UnityEngine.Object.Destroy(base.GetComponent<CharacterController>());
+        Destroy(GetComponent<AiLocomotion>());
+        Destroy(GetComponent<CharacterController>());
         dead = true;
 	}
 	public void InPain()
@@ -363,12 +363,12 @@ public class StaticEnemyStand : MonoBehaviour
     {
         if (this.tempSightDist == 0f) this.tempSightDist = this.sightDist;
         this.sightDist = 2f;
-        MonoBehaviour.print("disminuyo vision");
+        print("disminuyo vision");
     }
     public void IncreasingVision()
     {
         if (this.tempSightDist != 0f) this.sightDist = this.tempSightDist;
         this.tempSightDist = 0f;
-        MonoBehaviour.print("normalizo vision");
+        print("normalizo vision");
     }
 }

@@ -32,7 +32,7 @@ public class UpAlly : MonoBehaviour
 	public string[] tags;
 	public float sightDist = 50f;
 	public float fov = 60f;
-	public UpAlly.Action actionState;
+	public Action actionState;
     private AiLocomotion locomotion;
 	private AnimationController animate;
 	public float disappearingTime = 5f;
@@ -41,8 +41,8 @@ public class UpAlly : MonoBehaviour
 
 	private void Awake()
 	{
-		locomotion = base.GetComponent<AiLocomotion>();
-		animate = base.GetComponent<AnimationController>();
+		locomotion = GetComponent<AiLocomotion>();
+		animate = GetComponent<AnimationController>();
 		// An object tagged "LevelController" carrying LevelController5 must exist at Awake.
 		GameObject levelController = GameObject.FindWithTag("LevelController");
 		this.id = levelController.GetComponent<LevelController5>().Register(this.NotifierLevel, "ally");
@@ -63,12 +63,12 @@ public class UpAlly : MonoBehaviour
         {
             return;
         }
-        this.actionState = UpAlly.Action.runing;
+        this.actionState = Action.runing;
         this.locomotion.PathToTarget(this.waypoints[this.posWaypoint].transform.position, "Waypoint", true, this.LocomotionComplete, "correr");
     }
 	public void LocomotionComplete(string notifying)
 	{
-		this.actionState = UpAlly.Action.idle;
+		this.actionState = Action.idle;
 		if (this.posWaypoint < this.waypoints.Length - 1)
 		{
 			bool consecutive = false;
@@ -97,7 +97,7 @@ public class UpAlly : MonoBehaviour
 	}
     private void Agacharse()
     {
-        MonoBehaviour.print("Agacharse!!!");
+        print("Agacharse!!!");
         this.animate.PlayAnim("agacharse", WrapMode.Once);
     }
 	public void NotifierLevel(string action)
@@ -109,7 +109,7 @@ public class UpAlly : MonoBehaviour
 	}
 	public void Die()
 	{
-		MonoBehaviour.print("entro a la funcion Die");
+		print("entro a la funcion Die");
 		animate.PlayAnim("morir_dePie", WrapMode.Once);
 		disappearing = true;
 	}
