@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class DeadCamera : MonoBehaviour {
 
-	bool flag = false;
+	bool fadeStarted = false;
 
 	float time;
 
@@ -36,8 +36,8 @@ public class DeadCamera : MonoBehaviour {
 	void Update () {
 		// The rate is 1 per 2 seconds, so blurSpread grows by 2 over the four seconds.
 		this.blur.blurSpread += Time.deltaTime / (time_sec / 2);
-		if( Time.time > time + time_sec - 2f && !flag) {
-			flag = true;
+		if( Time.time > time + time_sec - 2f && !fadeStarted) {
+			fadeStarted = true;
 			float[] speeds = new float[] {2f, 1f};
 
 			Camera.mainCamera.SendMessage("FadeOut", speeds);
