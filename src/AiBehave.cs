@@ -51,8 +51,8 @@ public class AiBehave : MonoBehaviour {
 		possibleTargets.Clear();
 		
 		foreach(string tag in tags){
-			GameObject[] temp = GameObject.FindGameObjectsWithTag(tag);
-			possibleTargets.AddRange(temp);
+			GameObject[] gameObjects = GameObject.FindGameObjectsWithTag(tag);
+			possibleTargets.AddRange(gameObjects);
 		}
 	}
 	
